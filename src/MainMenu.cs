@@ -1,0 +1,453 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Main menu: switches button sets by state, runs thunder flashes, spawns clickable ghosts and
+/// pages through how-to-play.
+/// </summary>
+public class MainMenu : MonoBehaviour {
+
+	/// <summary>
+	/// Values are used as ButtonList indices; NUMOFBUTTON must stay last as the array size.
+	/// </summary>
+	private enum ButtonType{
+		SINGLE,	//0
+		MULTI,	//1
+		OPTION,	//2
+		CREDIT,	//3
+		QUICK,	//4
+		CUSTOM,	//5
+		TEXT,	//6
+		CUSTOM_START,	//7
+		BACK, //8
+		QUIT, //9
+		CREDITS, //10
+		HOW,	//11
+		HOWBUTTON,	//12
+		PLAY,  //13
+		NUMOFBUTTON //14
+	};
+
+	public enum menuState{
+		MAIN,
+		MULTIPLAYER,
+		CUSTOM,
+		CREDIT,
+		HOW,
+		OPTION,
+		PLAYMODE
+	};
+    public MainMenu.menuState state;
+    private MainMenu.menuState previousState;
+
+    private GameObject[] ButtonList;
+	private GameObject OptionMenu;
+	globaloptions go;
+    private float GhostTimer;
+    private const float GhostSpawnTime = 2.5f;
+    private Light thunderlight;
+    private SpriteRenderer mansion;
+    private bool isthunder = true;
+    private SoundManager so;
+
+    private Text titletext;
+    int howtoplayindex;
+    public Sprite[] instructionpages;
+    private int repeatablespriteindex;
+    private float spriteanimationtimer;
+    private const float ANIMATIONINTERVAL = 0.2f;
+    private Image howtoplaysprite;
+    private GameObject howtoplay_leftbutton;
+    private GameObject howtoplay_rightbutton; 
+    private GameObject AreYouSure;
+    // Use this for initialization
+    void Start () {
+		go =GameObject.Find("GlobalOptions").GetComponent<globaloptions>();
+        so = GameObject.Find("GlobalOptions").GetComponent<SoundManager>();
+
+		OptionMenu = GameObject.Find ("OptionMenu");
+        thunderlight = GameObject.Find("Dynamic Light").GetComponent<Light>();
+        OptionMenu.SetActive (false);
+
+		ButtonList = new GameObject[(int)ButtonType.NUMOFBUTTON];
+		ButtonList[0] = GameObject.Find("SingleButton");
+		ButtonList[1] = GameObject.Find("MultiplayerButton");
+		ButtonList[2] = GameObject.Find("OptionButton");
+		ButtonList[3] = GameObject.Find("CreditButton");
+		ButtonList[4] = GameObject.Find("QuickPlayButton");
+		ButtonList[5] = GameObject.Find("CustomButton");
+        ButtonList[8] = GameObject.Find("BackButton");
+        ButtonList[6] = GameObject.Find("InputField");
+        ButtonList[7] = GameObject.Find("CustomStartButton");
+        ButtonList[9] = GameObject.Find("QuitButton");
+        ButtonList[10] = GameObject.Find("Credits");
+        ButtonList[11] = GameObject.Find("Howtoplay");
+        ButtonList[12] = GameObject.Find("HowButton");
+        ButtonList[13] = GameObject.Find("PlayButton");
+        // Any value other than the starting state works, so the first ChangeState call lays out
+        // the buttons.
+        previousState = menuState.MULTIPLAYER;
+
+        go.isMusicOn = true;
+        go.isFXOn = true;
+        go.isVibrateOn = true;
+
+        mansion = GameObject.Find("mansion").GetComponent<SpriteRenderer>();
+        mansion.enabled = false;
+        titletext = GameObject.Find("title").GetComponent<Text>();
+        // The first thunder waits 2 to 5 seconds; isthunder starts true to block SimulateThunder
+        // until then.
+        StartCoroutine(delaythunder());
+        howtoplayindex = repeatablespriteindex = 0;
+        spriteanimationtimer = 0.0f;
+
+        howtoplaysprite = GameObject.Find("tut1").GetComponent<Image>();
+        howtoplay_leftbutton = GameObject.Find("leftbutton");
+        howtoplay_rightbutton = GameObject.Find("rightbutton");
+        // Found through Canvas with FindChild, since GameObject.Find does not return inactive
+        // objects.
+        AreYouSure = GameObject.Find("Canvas").transform.FindChild("Areyousure").gameObject;
+        foreach (Transform child in AreYouSure.transform)
+        {
+            child.transform.gameObject.SetActive(false);
+        }
+    }
+
+    private IEnumerator delaythunder()
+    {
+        yield return new WaitForSeconds(Random.Range(2.0f, 5.0f));
+        isthunder = false;
+    }
+    private void SimulateThunder()
+    {
+        if (!isthunder)
+        {
+            StartCoroutine(MakeThunder(5, 15));
+        }
+    }
+    private IEnumerator MakeThunder(float start, float end)
+    {
+        isthunder = true;
+        // Int range excludes THUNDERTHREE, so only sounds from THUNDERONE up to just before it
+        // play.
+        int randthunder = Random.Range((int)SoundManager.SOUND.THUNDERONE, (int)SoundManager.SOUND.THUNDERTHREE);
+        so.soundcontainer[randthunder].Play();
+        mansion.enabled = true;
+        
+        // Fast rise at 20 per second to 3.5, then a slow fall at 3 per second, about 1.2 seconds
+        // in total.
+        while (thunderlight.intensity < 3.5f)
+        {
+            Color temp = mansion.color;
+            temp.a -= Time.deltaTime * 2;
+            mansion.color = temp;
+            thunderlight.intensity += Time.deltaTime * 20;
+            yield return new WaitForEndOfFrame();
+        }
+
+        while (thunderlight.intensity > 0)
+        {
+            Color temp = mansion.color;
+            temp.a -= Time.deltaTime * 2;
+            mansion.color = temp;
+            thunderlight.intensity -= Time.deltaTime * 3;
+            yield return new WaitForEndOfFrame();
+        }
+        mansion.enabled = false;
+        mansion.color = Color.white;
+        thunderlight.intensity = 0;
+        // The next flash waits 5 to 15 seconds; isthunder stays set meanwhile so SimulateThunder
+        // starts nothing new.
+        yield return new WaitForSeconds(Random.Range(start, end));
+        isthunder = false;
+    }
+
+    private void WhackGhost()
+    {
+        if (Input.GetMouseButtonDown(0))
+        {
+
+            Ray WhackGhostRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit hit;
+
+            if (Physics.Raycast(WhackGhostRay, out hit, Mathf.Infinity))
+            {
+                if (hit.collider && hit.collider.CompareTag("GhostHit"))
+                {
+                    Instantiate(Resources.Load("EnemyDeathParticles"), hit.transform.position, Quaternion.Euler(90, 0, 0));
+                    // Top value CUNANI is excluded from the random pick.
+                    int randomSound = Random.Range((int)SoundManager.SOUND.CRACK, (int)SoundManager.SOUND.CUNANI);
+                    so.soundcontainer[randomSound].Play();
+                    Destroy(hit.collider.gameObject);
+                }
+            }
+        }
+    }
+    // Update is called once per frame
+    void Update () {
+        WhackGhost();
+        SimulateThunder();
+		ChangeState (state);
+
+        GhostTimer -= Time.deltaTime;
+        if(GhostTimer < 0)
+        {
+            // Spawns 0 to 3 ghosts every 2.5 seconds near the camera.
+            for(int spawn = Random.Range(0,4) ; spawn > 0; spawn--) {
+                Vector3 Pos = Camera.main.transform.position + Random.insideUnitSphere * 2;
+                Pos.z = -15; //ghost will overlap with us if on same plane
+                Instantiate(Resources.Load("Ghost"), Pos, Quaternion.Euler(0, 0, 0));
+            }  
+            GhostTimer = GhostSpawnTime;
+        }
+
+        if(state == menuState.HOW)
+        {
+            HowToPlayManager();
+        }
+    }
+    private void HowToPlayManager()
+    {
+
+        // Pages 1 and 3 loop seven frames each: sprites 1 to 7 and 9 to 15. Pages 0, 2 and 4 use
+        // sprites 0, 8 and 16, so instructionpages needs at least 17 entries.
+        switch (howtoplayindex)
+        {
+            case 0:
+                howtoplaysprite.sprite = instructionpages[0];
+                break;
+
+            case 1:
+                howtoplaysprite.sprite = instructionpages[1 + repeatablespriteindex];
+                spriteanimationtimer += Time.deltaTime;
+                if(spriteanimationtimer > ANIMATIONINTERVAL){
+                    // Steps 0 through 6 and wraps to 0, seven frames in all.
+                    repeatablespriteindex = (repeatablespriteindex < 6) ? ++repeatablespriteindex : 0;
+                    spriteanimationtimer = 0.0f;
+                }
+                break;
+            case 2:
+                howtoplaysprite.sprite = instructionpages[8];
+                break;
+
+            case 3:
+                howtoplaysprite.sprite = instructionpages[9 + repeatablespriteindex];
+                spriteanimationtimer += Time.deltaTime;
+                if (spriteanimationtimer > ANIMATIONINTERVAL)
+                {
+                    repeatablespriteindex = (repeatablespriteindex < 6) ? ++repeatablespriteindex : 0;
+                    spriteanimationtimer = 0.0f;
+                }
+                break;
+
+            case 4:
+                howtoplaysprite.sprite = instructionpages[16];
+                break;
+        }
+    }
+    public void HowToPlay_LeftTrigger()
+    {
+        // Lower pitch for going back, higher for forward, on the same sound slot 25.
+        so.soundcontainer[25].pitch = Random.Range(0.2f,0.5f);
+        so.soundcontainer[25].Play();
+        // Clamps at page 0; the arrows are shown or hidden so neither end can be stepped past.
+        howtoplayindex = (howtoplayindex > 0) ? --howtoplayindex : 0;
+
+        if (howtoplayindex == 0) { howtoplay_leftbutton.SetActive(false); }
+        if (howtoplayindex < 4) { howtoplay_rightbutton.SetActive(true); }
+    }
+    public void HowToPlay_RightTrigger()
+    {
+        so.soundcontainer[25].pitch = Random.Range(0.6f, 1f);
+        so.soundcontainer[25].Play();
+        howtoplayindex = (howtoplayindex < 4) ? ++howtoplayindex : howtoplayindex;
+
+        if (howtoplayindex == 4) { howtoplay_rightbutton.SetActive(false); }
+        if (howtoplayindex > 0) { howtoplay_leftbutton.SetActive(true); }
+    }
+    /// <summary>
+    /// Rebuilds buttons only when the state changes; every case starts from all buttons hidden.
+    /// </summary>
+    private void ChangeState(MainMenu.menuState state_){
+		if (previousState == state_) {
+			return;
+		}
+        previousState = state_;
+
+        DisableAll ();
+
+		// Switches on the field state, which equals state_ since Update passes it in.
+		switch (state) {
+		case menuState.MAIN:
+			OptionMenu.SetActive (false);
+            titletext.text = "Poltergeist Mansion";
+
+            ButtonList[13].SetActive(true);
+			ButtonList[2].SetActive (true);
+			ButtonList[3].SetActive (true);
+            ButtonList[12].SetActive(true);
+            ButtonList[9].SetActive(true);
+			break;
+		case menuState.MULTIPLAYER:
+			ButtonList [(int)ButtonType.QUICK].SetActive (true);
+			ButtonList [(int)ButtonType.CUSTOM].SetActive (true);
+			ButtonList [(int)ButtonType.BACK].SetActive (true);
+			break;
+		case menuState.CUSTOM:
+			ButtonList [(int)ButtonType.TEXT].SetActive (true);
+			ButtonList [(int)ButtonType.CUSTOM_START].SetActive (true);
+			ButtonList [(int)ButtonType.BACK].SetActive (true);
+			break;
+		case menuState.OPTION:
+            titletext.text = "Options";
+            OptionMenu.SetActive (true);
+			ButtonList [(int)ButtonType.BACK].SetActive (true);
+			break;
+		case menuState.CREDIT:
+            titletext.text = "Credits";
+            ButtonList [(int)ButtonType.CREDITS].SetActive (true);
+			ButtonList [(int)ButtonType.BACK].SetActive (true);
+			break;
+        case menuState.HOW:
+            titletext.text = "How to Play";
+            ButtonList[(int)ButtonType.HOW].SetActive(true);
+            ButtonList[(int)ButtonType.BACK].SetActive(true);
+            howtoplay_leftbutton.SetActive(false);
+            howtoplay_rightbutton.SetActive(true);
+            // Entering the how-to-play state always restarts at the first page.
+            howtoplayindex = 0;
+            break;
+
+        case menuState.PLAYMODE:
+			ButtonList [(int)ButtonType.SINGLE].SetActive (true);
+			ButtonList [(int)ButtonType.MULTI].SetActive (true);
+			ButtonList [(int)ButtonType.BACK].SetActive (true);
+			break;
+		}
+	}
+	private void DisableAll(){
+		// Every ButtonList slot must have been found in Start, or SetActive here fails on a
+		// missing object.
+		for (int i = (int)ButtonType.NUMOFBUTTON, Index = 0; Index != i;Index++) {
+			ButtonList [Index].SetActive (false);
+		}
+	}
+
+	public void TriggerMultiplayer(){
+
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.MULTIPLAYER;
+
+		 
+	}
+	public void TriggerSingle(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        go.isSinglePlayer = true;
+        Application.LoadLevel("levelselection");
+	}
+	public void TriggerOptions(){
+
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.OPTION;
+	}
+	public void TriggerQuit(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        foreach (Transform child in AreYouSure.transform)
+        {
+            child.transform.gameObject.SetActive(true);
+        }
+	}
+    public void TriggerQuitYes(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        Application.Quit();
+    }
+    public void TriggerQuitNo()
+    {
+        so.soundcontainer[(int)SoundManager.SOUND.BACKBUTTON].Play();
+        foreach (Transform child in AreYouSure.transform)
+        {
+            child.transform.gameObject.SetActive(false);
+        }
+    }
+    public void TriggerCredits(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.CREDIT;
+	}
+    public void TriggerHowToPlay()
+    {
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.HOW;
+    }
+
+
+    /// <summary>
+    /// Back steps Custom to Multiplayer and Multiplayer to play mode; any other state returns to
+    /// Main.
+    /// </summary>
+    public void TriggerBack(){
+        so.soundcontainer[(int)SoundManager.SOUND.BACKBUTTON].Play();
+        if(state == menuState.CUSTOM){
+            state = menuState.MULTIPLAYER;
+        }
+        else if (state == menuState.MULTIPLAYER)
+        {
+            state = menuState.PLAYMODE;
+        }
+        else
+        {
+            state = menuState.MAIN;
+        }
+	}
+
+	public void TriggerPlayMode(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.PLAYMODE;
+	}
+
+    /// <summary>
+    /// Sets a fixed 3x3 random multiplayer level with every event type turned on.
+    /// </summary>
+    public void TriggerQuickPlay(){
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        go.isSinglePlayer = false;
+		go.levelinfo = "random";
+		go.playerstartslot=6;
+		go.emptyslotnumber = 5;
+		go.row = 3;
+		go.column =3;
+		go.goalslotnumber=2;
+        go.currentLevel = 10;
+		go.event_fog=true;
+		go.event_missingdoor=true;
+		go.event_evilone = true;
+		go.event_portal = true;
+ 
+		Application.LoadLevel ("puzzlelevel");
+	}
+    public void TriggerCustom()
+    {
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        state = menuState.CUSTOM;
+    }
+    public void TriggerCustomPlay()
+    {
+        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        // Reads the input field's display text child to name the room, then starts with the quick
+        // play settings.
+        go.RoomName = ButtonList[(int)ButtonType.TEXT].transform.FindChild("Text").GetComponent<Text>().text;
+        TriggerQuickPlay();
+
+    }
+    public void OnVolumeChangeBGM()
+    {
+        if(go)
+        go.BGMVolume = GameObject.Find("Canvas").transform.FindChild("OptionMenu").transform.FindChild("BGM").GetComponent<Slider>().value;
+    }
+    public void OnVolumeChangeSFX()
+    {
+        if (go)
+            go.BGMVolume = GameObject.Find("Canvas").transform.FindChild("OptionMenu").transform.FindChild("SGX").GetComponent<Slider>().value;
+    }
+}
