@@ -105,7 +105,7 @@ public class EventScript : MonoBehaviour {
 		// Index 0 is taken to be FOGROOM; the other branches compare the enum by name.
 		if((int)eventtype == 0){
 			scrollbar.transform.FindChild("eventtypedisplay").GetComponent<Image>().sprite = eventmanager.fogsprite;
-            sm.soundcontainer[(int)SoundManager.SOUND.FOG].Play();
+            sm.soundcontainer[(int)SoundManager.SOUNDLIST.SPAWNFOG].Play();
              
 			datext.text = "FOG";
 		}
@@ -113,21 +113,21 @@ public class EventScript : MonoBehaviour {
 			scrollbar.transform.FindChild("eventtypedisplay").GetComponent<Image>().sprite = eventmanager.missingdoorsprite;
 			datext.text = "Disappearing Door";
 			selectedDoor = FindDoor(selectedDoorID);
-            sm.soundcontainer[(int)SoundManager.SOUND.FLASH].Play();
+            sm.soundcontainer[(int)SoundManager.SOUNDLIST.DOORDISAPPEAR].Play();
             pm.RetrieveParticle("DoorDisappearParticle", 2, selectedDoor.transform.position, Quaternion.Euler(90, 0, 0));
             selectedDoor.SetActive(false);
         }
 		else if(eventtype == EventManager.ROOMEVENTSLIST.PORTAL){
 			scrollbar.transform.FindChild("eventtypedisplay").GetComponent<Image>().sprite = eventmanager.portalsprite;
 			datext.text = "PORTAL";
-            sm.soundcontainer[(int)SoundManager.SOUND.PORTAL].Play();
+            sm.soundcontainer[(int)SoundManager.SOUNDLIST.PORTAL].Play();
 
         }
         else if (eventtype == EventManager.ROOMEVENTSLIST.EVILONE) {
             scrollbar.transform.FindChild("eventtypedisplay").GetComponent<Image>().sprite = eventmanager.evilonesprite;
             datext.text = "EVIL ONE";
             pm.RetrieveParticle("DoorDisappearParticle", 2, transform.position, Quaternion.Euler(90, 0, 0));
-            sm.soundcontainer[(int)SoundManager.SOUND.FLASH].Play();
+            sm.soundcontainer[(int)SoundManager.SOUNDLIST.DOORDISAPPEAR].Play();
         }
     }
     /// <summary>
@@ -139,7 +139,7 @@ public class EventScript : MonoBehaviour {
         roomdata rd = GetComponent<roomdata>();
         Vector3 displacement = (selectedDoor.transform.position - transform.position);
 
-        sm.soundcontainer[(int)SoundManager.SOUND.DOORRESTORE].Play();
+        sm.soundcontainer[(int)SoundManager.SOUNDLIST.RESTOREDOOR].Play();
         pm.RetrieveParticle("DoorRestoreParticle", 2, selectedDoor.transform.position, Quaternion.Euler(90, 0, 0));
 
         if (displacement.x > 1)

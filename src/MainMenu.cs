@@ -130,9 +130,8 @@ public class MainMenu : MonoBehaviour {
     private IEnumerator MakeThunder(float start, float end)
     {
         isthunder = true;
-        // Int range excludes THUNDERTHREE, so only sounds from THUNDERONE up to just before it
-        // play.
-        int randthunder = Random.Range((int)SoundManager.SOUND.THUNDERONE, (int)SoundManager.SOUND.THUNDERTHREE);
+        // Int range excludes CRACK, so thunder 1 or 2 plays.
+        int randthunder = Random.Range((int)SoundManager.SOUNDLIST.THUNDER1, (int)SoundManager.SOUNDLIST.CRACK);
         so.soundcontainer[randthunder].Play();
         mansion.enabled = true;
         
@@ -177,8 +176,8 @@ public class MainMenu : MonoBehaviour {
                 if (hit.collider && hit.collider.CompareTag("GhostHit"))
                 {
                     Instantiate(Resources.Load("EnemyDeathParticles"), hit.transform.position, Quaternion.Euler(90, 0, 0));
-                    // Top value CUNANI is excluded from the random pick.
-                    int randomSound = Random.Range((int)SoundManager.SOUND.CRACK, (int)SoundManager.SOUND.CUNANI);
+                    // Top value SPOOKYLEVELPRESS is excluded, so the crack plays.
+                    int randomSound = Random.Range((int)SoundManager.SOUNDLIST.CRACK, (int)SoundManager.SOUNDLIST.SPOOKYLEVELPRESS);
                     so.soundcontainer[randomSound].Play();
                     Destroy(hit.collider.gameObject);
                 }
@@ -337,47 +336,47 @@ public class MainMenu : MonoBehaviour {
 
 	public void TriggerMultiplayer(){
 
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.MULTIPLAYER;
 
 		 
 	}
 	public void TriggerSingle(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         go.isSinglePlayer = true;
         Application.LoadLevel("levelselection");
 	}
 	public void TriggerOptions(){
 
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.OPTION;
 	}
 	public void TriggerQuit(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         foreach (Transform child in AreYouSure.transform)
         {
             child.transform.gameObject.SetActive(true);
         }
 	}
     public void TriggerQuitYes(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         Application.Quit();
     }
     public void TriggerQuitNo()
     {
-        so.soundcontainer[(int)SoundManager.SOUND.BACKBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.CANCELBTN].Play();
         foreach (Transform child in AreYouSure.transform)
         {
             child.transform.gameObject.SetActive(false);
         }
     }
     public void TriggerCredits(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.CREDIT;
 	}
     public void TriggerHowToPlay()
     {
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.HOW;
     }
 
@@ -387,7 +386,7 @@ public class MainMenu : MonoBehaviour {
     /// Main.
     /// </summary>
     public void TriggerBack(){
-        so.soundcontainer[(int)SoundManager.SOUND.BACKBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.CANCELBTN].Play();
         if(state == menuState.CUSTOM){
             state = menuState.MULTIPLAYER;
         }
@@ -402,7 +401,7 @@ public class MainMenu : MonoBehaviour {
 	}
 
 	public void TriggerPlayMode(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.PLAYMODE;
 	}
 
@@ -410,7 +409,7 @@ public class MainMenu : MonoBehaviour {
     /// Sets a fixed 3x3 random multiplayer level with every event type turned on.
     /// </summary>
     public void TriggerQuickPlay(){
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         go.isSinglePlayer = false;
 		go.levelinfo = "random";
 		go.playerstartslot=6;
@@ -428,12 +427,12 @@ public class MainMenu : MonoBehaviour {
 	}
     public void TriggerCustom()
     {
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         state = menuState.CUSTOM;
     }
     public void TriggerCustomPlay()
     {
-        so.soundcontainer[(int)SoundManager.SOUND.REGULARBUTTON].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
         // Reads the input field's display text child to name the room, then starts with the quick
         // play settings.
         go.RoomName = ButtonList[(int)ButtonType.TEXT].transform.FindChild("Text").GetComponent<Text>().text;

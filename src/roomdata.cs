@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class roomdata : MonoBehaviour{
 
+	// Sides in the order EventScript.FindDoor takes a door ID.
+	public enum SIDE_TYPE { right, left, up, down };
+
 
 	//preprocessed information
 	public int RoomID;

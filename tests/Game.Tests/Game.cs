@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The game as the player runs it: a fresh data folder, the splash scene, typed commands.
+public sealed class Game
+{
+    readonly StringWriter log = new StringWriter();
+    public readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    public readonly Session Session;
+
+    public Game(bool handphone = false, params string[] awards)
+    {
+        Directory.CreateDirectory(Data);
+        if (awards.Length > 0) File.WriteAllLines(Path.Combine(Data, "award.txt"), awards);
+        Session = new Session(log, Data, handphone);
+    }
+
+    public string Output => log.ToString();
+
+    // The output that the commands print, from here on.
+    public string Run(params string[] commands)
+    {
+        int start = log.GetStringBuilder().Length;
+        foreach (string c in commands) Session.Execute(c);
+        return log.ToString().Substring(start);
+    }
+
+    public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && !o.destroyed);
+    public static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
+}
