@@ -447,6 +447,6 @@ public class MainMenu : MonoBehaviour {
     public void OnVolumeChangeSFX()
     {
         if (go)
-            go.BGMVolume = GameObject.Find("Canvas").transform.FindChild("OptionMenu").transform.FindChild("SGX").GetComponent<Slider>().value;
+            go.SFXVolume = GameObject.Find("Canvas").transform.FindChild("OptionMenu").transform.FindChild("SGX").GetComponent<Slider>().value;
     }
 }

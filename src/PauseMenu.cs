@@ -269,7 +269,7 @@ public class PauseMenu : MonoBehaviour {
 		if (globalOption)
 		{
 			GameObject canvas = GameObject.Find ("Canvas").transform.FindChild ("OptionMenu").transform.FindChild ("SGX").gameObject;
-			globalOption.BGMVolume = canvas.GetComponent<Slider> ().value;
+			globalOption.SFXVolume = canvas.GetComponent<Slider> ().value;
 		}
 	}
 	

@@ -31,6 +31,13 @@ public sealed class Game
         return log.ToString().Substring(start);
     }
 
+    // Runs frames until the condition holds, at most the given seconds; false if it never did.
+    public bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (int i = (int)(seconds / Engine.FrameTime); i > 0 && !condition(); i--) Run("wait 0.02");
+        return condition();
+    }
+
     public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && !o.destroyed);
     public static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
 }
