@@ -418,6 +418,7 @@ public class MainMenu : MonoBehaviour {
 		go.column =3;
 		go.goalslotnumber=2;
         go.currentLevel = 10;
+        go.tab_level = 0;
 		go.event_fog=true;
 		go.event_missingdoor=true;
 		go.event_evilone = true;

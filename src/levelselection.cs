@@ -167,6 +167,7 @@ public class levelselection : MonoBehaviour {
 		randomslots.Remove(go.goalslotnumber);
 
 		go.levelinfo = "random";
+		go.tab_level = info.level;
 
 		go.comp_goldaward = 60;
 		go.comp_silveraward = 90;

@@ -16,13 +16,13 @@ namespace Player
             ("lvl1", 2, 2, 0, 1, 3, 2, 4, false, false, false, false),
             ("lvl2", 2, 2, 0, 2, 3, 2, 4, false, false, false, false),
             ("lvl3", 2, 3, 0, 3, 5, 3, 5, false, false, false, false),
-            ("lvl4", 2, 3, 1, 4, 2, 4, 6, false, false, false, false),
+            ("lvl4", 2, 3, 1, 4, 2, 5, 7, false, false, false, false),
             ("lvl5", 2, 3, 0, 1, 4, 4, 6, true, false, false, false),
-            ("lvl6", 3, 3, 0, 7, 5, 4, 6, false, true, false, false),
+            ("lvl6", 3, 3, 0, 7, 5, 6, 8, false, true, false, false),
             ("lvl7", 3, 3, 0, 1, 8, 5, 7, false, false, true, false),
-            ("lvl8", 3, 3, 1, 4, 3, 5, 7, true, false, false, true),
+            ("lvl8", 3, 3, 1, 4, 3, 6, 8, true, false, false, true),
             ("lvl9", 3, 3, 8, 2, 6, 6, 8, true, true, true, false),
-            ("lvl10", 3, 3, 7, 1, 2, 6, 8, true, true, true, true),
+            ("lvl10", 3, 3, 7, 1, 2, 7, 9, true, true, true, true),
         };
 
         internal static void Register(bool handphone)
