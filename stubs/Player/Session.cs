@@ -190,19 +190,25 @@ namespace Player
             _ => Convert.ToString(v, CultureInfo.InvariantCulture),
         };
 
-        static IEnumerable<string> Looks(GameObject go)
+        // What an object shows: texts, images, sprites and renderers; with all, the hidden ones too.
+        static IEnumerable<string> Looks(GameObject go, bool all = false)
         {
             foreach (Component c in go.components)
-                switch (c)
+            {
+                string look = c switch
                 {
-                    case Text t when t.enabled: yield return $"text \"{t.text}\""; break;
-                    case TextMesh t: yield return $"text \"{t.text}\""; break;
-                    case Image i when i.enabled: yield return "image" + Sprite(i.sprite) + Colour(i.color); break;
-                    case SpriteRenderer s when s.enabled: yield return "sprite" + Sprite(s.sprite) + Colour(s.color); break;
-                    case Renderer r when r.enabled: yield return r.GetType().Name; break;
-                    case Slider s: yield return "slider " + Format(s.value); break;
-                    case UnityEngine.UI.Toggle t: yield return "toggle " + (t.isOn ? "on" : "off"); break;
-                }
+                    Text t => $"text \"{t.text}\"",
+                    TextMesh t => $"text \"{t.text}\"",
+                    Image i => "image" + Sprite(i.sprite) + Colour(i.color),
+                    SpriteRenderer s => "sprite" + Sprite(s.sprite) + Colour(s.color),
+                    Renderer r => r.GetType().Name,
+                    Slider s => "slider " + Format(s.value),
+                    UnityEngine.UI.Toggle t => "toggle " + (t.isOn ? "on" : "off"),
+                    _ => null,
+                };
+                bool on = !(c is Behaviour b) || b.enabled;
+                if (look != null && (on || all)) yield return on ? look : look + " (off)";
+            }
         }
 
         static string Sprite(UnityEngine.Sprite s) => s ? " " + s.name : "";
@@ -236,9 +242,8 @@ namespace Player
             }
             foreach (Transform child in go.transform.children.SelectMany(Descendants))
             {
-                var looks = child.gameObject.components.OfType<Renderer>().Select(r => $" {r.GetType().Name} {(r.enabled ? "on" : "off")}");
                 string state = child.gameObject.activeSelf ? "" : " inactive";
-                output.WriteLine($"  {PathOf(child.gameObject).Substring(PathOf(go).Length + 1)}{state}{string.Concat(looks)}");
+                output.WriteLine($"  {PathOf(child.gameObject).Substring(PathOf(go).Length + 1)}{state} {string.Join("; ", Looks(child.gameObject, true))}".TrimEnd());
             }
         }
 
