@@ -38,6 +38,8 @@ public class LevelMenuTests
         Assert.False(Shown("ResumeButton"));
         game.Run("slide BGM 40", "slide SGX 10", "wait 0.1");
         Assert.Equal((40f, 10f), (options.BGMVolume, options.SFXVolume));
+        game.Run("toggle Mute on", "wait 0.1");
+        Assert.Equal((0f, 0f), (options.BGMVolume, options.SFXVolume));
         game.Run("press BackButton");
         Assert.True(Shown("ResumeButton"));
         Assert.False(Shown("BGM"));
