@@ -96,11 +96,12 @@ public class EventManager : MonoBehaviour
 		int chosenroom;  
         chosenroom = SelectRandomRoom();
         // Only one roaming enemy can be out at a time. If it is already active, another random
-        // event is rolled instead.
+        // event is rolled instead, or none when it is the only event enabled.
         if (eventtype == ROOMEVENTSLIST.EVILONE && evilone.gameObject.activeSelf)
         {
             int eventchoice = Random.Range(0, eventlist.Count);
-            StartEvent(eventlist[eventchoice]);
+            if (eventlist.Count > 1)
+                StartEvent(eventlist[eventchoice]);
             return;
         }
         // Vanishing doors also send the side that was closed. Other events send -1.

@@ -330,7 +330,7 @@ public class playerscript : MonoBehaviour
 	void computeteleportedposition()
 	{
 		if(!net.isServer) return;
-		int maxslot = roominfo.ctnRoom.Length;
+		int maxslot = roominfo.slotRoomIndex.Length;
 		int randomslot = Random.Range(0,maxslot);
 		int temp = 0;
 		// The goal's index into ctnRoom is one lower when the empty slot comes before it.
@@ -343,14 +343,14 @@ public class playerscript : MonoBehaviour
 		   && randomslot != roominfo.ctnRoom[temp].currentslot
 		   && randomslot != roominfo.currentemptyslot)
 		{
-			roomdata targetroom = roominfo.ctnRoom[randomslot];
+			roomdata targetroom = roominfo.ctnRoom[roominfo.slotRoomIndex[randomslot]];
 			if(targetroom.leftnext != null || targetroom.rightnext != null || targetroom.upnext != null ||targetroom.downnext != null)
 			{
 				pm.RetrieveParticle("teleporteffect",2.0f,transform.position,this.transform.rotation);
 				
 				sm.soundcontainer[11].Play();
 				
-				net.SendTeleportRoom(randomslot);
+				net.SendTeleportRoom(targetroom.RoomID);
 				pm.RetrieveParticle("teleporteffect",2.0f,transform.position,this.transform.rotation);
 				// Halts walking for one second so the move isn't carried on from the old position.
 				StartCoroutine(delaymoveoff());
