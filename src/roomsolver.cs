@@ -259,19 +259,20 @@ public class roomsolver : MonoBehaviour
             goalslot = Random.Range(0, userspecifiedsize);
         }
         globalop.goalslotnumber = goalslot;
-        int startposition = Random.Range(0, userspecifiedsize);
-        while (startposition == emptyslot || startposition == goalslot)
-        {
-            startposition = Random.Range(0, userspecifiedsize);
-        }
-        globalop.playerstartslot = startposition;
         bool firsttimerand = true;
 
-        // Keeps regenerating door layouts until the start room has at least one linked neighbour
-        // while IsGoalPathPossible returns false; the room objects are created only on the first
-        // pass and reused afterwards.
+        // Keeps drawing a start slot and door layouts until the start room has at least one linked
+        // neighbour while IsGoalPathPossible returns false (a start next to only the empty and goal
+        // slots never can be, so the start is drawn again too); the room objects are created only
+        // on the first pass and reused afterwards.
         while (true)
         {
+            int startposition = Random.Range(0, userspecifiedsize);
+            while (startposition == emptyslot || startposition == goalslot)
+            {
+                startposition = Random.Range(0, userspecifiedsize);
+            }
+            globalop.playerstartslot = startposition;
             CreateRandomRoom(firsttimerand);
             FillInSlotRoomIndices();
             InitializeNeigbours(userspecifiedsize - 1);

@@ -35,21 +35,24 @@ namespace Player
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) return true;
             string arg = words.Length > 1 ? words[1] : "";
+            // A name may hold spaces ("Main Camera"): all the words, or all but the last value.
+            string name = string.Join(" ", words.Skip(1)), named = string.Join(" ", words.Skip(1).SkipLast(1));
+            string last = words[^1];
             switch (words[0])
             {
                 case "quit": return false;
                 case "wait": Run(Number(arg) ?? 0); break;
-                case "press": Press(arg); break;
-                case "click": Click(arg, 0); break;
-                case "rclick": Click(arg, 1); break;
+                case "press": Press(name); break;
+                case "click": Click(name, 0); break;
+                case "rclick": Click(name, 1); break;
                 case "key": Key(arg); break;
-                case "slide": Slide(arg, words.Length > 2 ? words[2] : ""); break;
-                case "toggle": Toggle(arg, words.Length > 2 && words[2] == "on"); break;
+                case "slide": Slide(named, last); break;
+                case "toggle": Toggle(named, last == "on"); break;
                 case "type": Type(arg, string.Join(" ", words.Skip(2))); break;
-                case "tap": Tap(arg); break;
-                case "swipe": Swipe(arg, words.Length > 2 ? words[2] : ""); break;
+                case "tap": Tap(name); break;
+                case "swipe": Swipe(named, last); break;
                 case "screen": Screen(); break;
-                case "show": Show(arg); break;
+                case "show": Show(name); break;
                 default: Say($"unknown command '{words[0]}'"); break;
             }
             return !Ended;

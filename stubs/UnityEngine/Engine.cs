@@ -79,18 +79,13 @@ namespace UnityEngine
 
         internal static void Begin(string scene) => LoadScene(scene);
 
-        // One frame: Update, FixedUpdate per 0.02 s of scaled time with trigger events, coroutines,
+        // One frame: Update, network events, FixedUpdate per 0.02 s of scaled time with trigger events, coroutines,
         // LateUpdate, OnGUI, end-of-frame coroutines, destroys and the scene load.
         internal static void Step()
         {
             frameCount++;
             frameDelta = FrameTime * Time.timeScale;
             time += frameDelta;
-            foreach (var e in events.Where(e => e.frame < frameCount).ToList())
-            {
-                events.Remove(e);
-                e.deliver();
-            }
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour b = behaviours[i];
@@ -101,6 +96,11 @@ namespace UnityEngine
                 }
             }
             CallAll("Update");
+            foreach (var e in events.Where(e => e.frame < frameCount).ToList())
+            {
+                events.Remove(e);
+                e.deliver();
+            }
             while (fixedTime + FixedStep <= time + 1e-6)
             {
                 fixedTime += FixedStep;

@@ -209,4 +209,30 @@ public class PuzzleTests
         Assert.True(start.upnext || start.downnext || start.leftnext || start.rightnext);
         Assert.Equal(0, Engine.errors);
     }
+
+    [Fact]
+    public void ARandomStartBoxedInByTheEmptyAndGoalSlotsIsDrawnAgain()
+    {
+        var game = new Game(false, Enumerable.Repeat("gold", 10).ToArray());
+        game.Run("wait 9.5", "press PlayButton", "press SingleButton");
+        // The tab draws seven values, then the level its seed; seed 264 first draws the empty
+        // slot 1, the goal 3 and the start 0 between them.
+        int s = 0;
+        for (; ; s++)
+        {
+            UnityEngine.Random.seed = s;
+            for (int i = 0; i < 7; i++) UnityEngine.Random.Range(0, 3);
+            if (UnityEngine.Random.Range(0, 1000) == 264) break;
+        }
+        UnityEngine.Random.seed = s;
+        var build = new System.Threading.Thread(() => game.Run("press RandomLevel", "wait 0.1")) { IsBackground = true };
+        build.Start();
+        Assert.True(build.Join(20000));
+        var options = Game.Get<globaloptions>("GlobalOptions");
+        Assert.Equal((264, 1, 3), (options.RandSeed, Rooms.currentemptyslot, options.goalslotnumber));
+        roomdata start = Rooms.ctnRoom[Rooms.slotRoomIndex[options.playerstartslot]];
+        Assert.NotEqual(0, start.currentslot);
+        Assert.True(start.upnext || start.downnext || start.leftnext || start.rightnext);
+        Assert.Contains("Goal is not possible!!", game.Run("key K"));
+    }
 }
