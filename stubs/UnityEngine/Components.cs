@@ -51,7 +51,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Material() { }
+        internal Material() { }
         internal Material(Material m)
         {
             colors = new Dictionary<string, Color>(m.colors);

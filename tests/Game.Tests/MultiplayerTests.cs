@@ -113,4 +113,23 @@ public class MultiplayerTests
         Assert.Equal(new[] { true, false, false }, new[] { "RandomButton", "ReplayButton", "LevelSelectionButton" }.Select(b => Game.Find(b).activeInHierarchy));
         Assert.Contains("[scene] mainmenu", game.Run("press RandomButton"));
     }
+
+    // Unity sends these when another game joins, leaves or drops the host; no other game can here.
+    [Fact]
+    public void AnotherPlayerTakesTheBotsSeatUntilItLeaves()
+    {
+        var game = QuickPlay();
+        game.Run("wait 0.5");
+        var peer = new NetworkPlayer { ipAddress = "peer" };
+        Engine.SendToAll("OnPlayerConnected", peer);
+        Assert.Equal(new[] { 0, 1, -1, -1 }, Net.PlayersIDs);
+        Engine.SendToAll("OnPlayerDisconnected", peer);
+        Assert.Equal(new[] { 0, NetworkScript.AI_ID, -1, -1 }, Net.PlayersIDs);
+        Assert.Contains("Got no player now", game.Output);
+
+        Engine.SendToAll("OnDisconnectedFromServer", default(NetworkDisconnection));
+        Assert.True(Game.Find("ErrorPanel").activeSelf);
+        Assert.False(Camera.main.GetComponent<globaldata>().Prevent);
+        Assert.Equal(0, Engine.errors);
+    }
 }
