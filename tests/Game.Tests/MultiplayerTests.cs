@@ -61,11 +61,25 @@ public class MultiplayerTests
         Assert.Equal((1, 1), (Net.totalTurns, Net.currentPlayerTurn));
         Assert.True(Game.Find("PendingTurn").activeSelf);
         float light = Game.Get<Light>("Dynamic Light").intensity;
+        float letter = Game.Find("char1").transform.localPosition.y;
         string board = Board();
-        game.Run("wait 3.9");
+        var before = Rooms.ctnRoom.ToDictionary(r => r, r => (r.currentslot, r.transform.rotation.eulerAngles));
+        game.Run("wait 0.1");
+        Assert.NotEqual(letter, Game.Find("char1").transform.localPosition.y);
+        game.Run("wait 3.8");
         Assert.True(Game.Get<Light>("Dynamic Light").intensity < light);
         Assert.Equal(board, Board());
-        Assert.True(game.WaitFor(() => Net.currentPlayerTurn == 0, 2.2f));
+        roomdata standing = null;
+        for (int frame = 0; frame < 110 && Net.currentPlayerTurn != 0; frame++)
+        {
+            standing = Character.m_currentRoomData;
+            game.Run("wait 0.02");
+        }
+        Assert.Equal(0, Net.currentPlayerTurn);
+        var moved = Rooms.ctnRoom.Where(r => before[r] != (r.currentslot, r.transform.rotation.eulerAngles)).ToList();
+        Assert.True(moved.Count <= 1);
+        Assert.DoesNotContain(standing, moved);
+        Assert.DoesNotContain(moved, r => r.isGoal && r.currentslot == before[r].currentslot);
         Assert.Equal(2, Net.totalTurns);
         Assert.False(Game.Find("PendingTurn").activeSelf);
         Assert.True(Game.Find("playerturnimage").activeSelf);
