@@ -62,7 +62,7 @@ namespace Player
 
         static float? Number(string s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : null;
 
-        public void Run(float seconds)
+        void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds / Engine.FrameTime); i > 0 && !Ended; i--) Engine.Step();
         }
