@@ -98,9 +98,7 @@ namespace Player
             return part;
         }
 
-        Vector3 ScreenPoint(GameObject go) => go.transform is RectTransform
-            ? new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0)
-            : UnityEngine.Camera.main.WorldToScreenPoint(go.transform.position);
+        static Vector3 ScreenPoint(GameObject go) => UnityEngine.Camera.main.WorldToScreenPoint(go.transform.position);
 
         // ---- input ----
 
