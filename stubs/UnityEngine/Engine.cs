@@ -116,7 +116,7 @@ namespace UnityEngine
             CallAll("OnGUI");
             lastGuiLabels = guiLabels.ToList();
             Resume(true);
-            foreach (Object o in doomed.ToList()) Kill(o);
+            Kill(doomed.ToList());
             doomed.Clear();
             if (pendingLoad != null)
             {
@@ -142,7 +142,7 @@ namespace UnityEngine
         {
             int index = scenes.FindIndex(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase));
             if (index < 0) throw new ArgumentException("no scene named " + name);
-            foreach (GameObject go in objects.Where(o => !o.transform.root.gameObject.kept).ToList()) Kill(go);
+            Kill(objects.Where(o => !o.transform.parent && !o.kept).ToList());
             contacts.Clear();
             routines.RemoveAll(r => r.dead);
             loadedIndex = index;
@@ -192,7 +192,7 @@ namespace UnityEngine
         internal static Camera MainCamera() =>
             cameras.FirstOrDefault(c => !c.destroyed && c.enabled && c.CompareTag("MainCamera") && c.gameObject.activeInHierarchy);
 
-        internal static IEnumerable<Collider> Colliders() =>
+        internal static List<Collider> Colliders() =>
             colliders.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
 
         static void WakeOne(MonoBehaviour b)
@@ -236,23 +236,31 @@ namespace UnityEngine
             if (o) doomed.Add(o);
         }
 
-        static void Kill(Object o)
+        // Destroys the objects with their children, then drops them from the lists the frame walks.
+        static void Kill(IEnumerable<Object> doomedObjects)
+        {
+            foreach (Object o in doomedObjects) Mark(o);
+            objects.RemoveAll(o => o.destroyed);
+            behaviours.RemoveAll(b => b.destroyed);
+            cameras.RemoveAll(c => c.destroyed);
+            colliders.RemoveAll(c => c.destroyed);
+            foreach (Routine r in routines) if (r.owner.destroyed) r.dead = true;
+        }
+
+        static void Mark(Object o)
         {
             if (o is GameObject go)
             {
-                foreach (Transform child in go.transform.children.ToList()) Kill(child.gameObject);
+                foreach (Transform child in go.transform.children.ToList()) Mark(child.gameObject);
                 go.transform.parent?.children.Remove(go.transform);
                 foreach (Component c in go.components) c.destroyed = true;
                 go.destroyed = true;
-                objects.Remove(go);
             }
             else if (o is Component c)
             {
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
             }
-            behaviours.RemoveAll(b => b.destroyed);
-            foreach (Routine r in routines) if (r.owner.destroyed) r.dead = true;
         }
 
         // A copy of the object tree: new components with public and serialized fields copied, and
@@ -405,7 +413,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            List<Collider> live = Colliders().ToList();
+            List<Collider> live = Colliders();
             var bounds = live.Select(c => c.Bounds()).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
