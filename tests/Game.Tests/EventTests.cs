@@ -1,3 +1,4 @@
+using static Game;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,8 +7,6 @@ using Xunit;
 public class EventTests
 {
     static EventManager Events => Camera.main.GetComponent<EventManager>();
-    static roomsolver Rooms => Camera.main.GetComponent<roomsolver>();
-    static playerscript Character => Game.Get<playerscript>("HumanAI");
     static roomdata EventRoom => Rooms.ctnRoom.FirstOrDefault(r => r.GetComponent<EventScript>().activeEvent);
 
     // A level whose tab enables the event; the first event comes 10 to 20 s in.

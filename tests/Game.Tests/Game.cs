@@ -40,4 +40,11 @@ public sealed class Game
 
     public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && !o.destroyed);
     public static T Get<T>(string name) where T : Component => Find(name).GetComponent<T>();
+
+    // The puzzle level's parts, as the tests read them.
+    public static roomsolver Rooms => Camera.main.GetComponent<roomsolver>();
+    public static roomdata Room(string name) => Get<roomdata>(name);
+    public static playerscript Character => Get<playerscript>("HumanAI");
+    public static NetworkScript Net => Get<NetworkScript>("NetworkObject");
+    public static PlayerActionsScript Actions => Get<PlayerActionsScript>("Player");
 }

@@ -1,3 +1,4 @@
+using static Game;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -5,7 +6,6 @@ using Xunit;
 
 public class LevelMenuTests
 {
-    static PlayerActionsScript Player => Game.Get<PlayerActionsScript>("Player");
     static Vector3 Character => Game.Find("HumanAI").transform.position;
     static bool Shown(string name) => Game.Find(name).activeInHierarchy;
 
@@ -15,16 +15,16 @@ public class LevelMenuTests
         var game = PuzzleTests.Level(3);
         game.Run("wait 1", "press PauseButton");
         Assert.True(Shown("ResumeButton") && Shown("background"));
-        (float time, Vector3 at) = (Player.currentTimeTaken, Character);
+        (float time, Vector3 at) = (Actions.currentTimeTaken, Character);
         AudioSource music = Game.Get<SoundManager>("GlobalOptions").soundcontainer[0];
         game.Run("wait 0.5");
         float fading = music.volume;
         game.Run("wait 2");
-        Assert.Equal((time, at), (Player.currentTimeTaken, Character));
+        Assert.Equal((time, at), (Actions.currentTimeTaken, Character));
         Assert.True(music.volume < fading);
         game.Run("press ResumeButton", "wait 1");
         Assert.False(Shown("ResumeButton"));
-        Assert.True(Player.currentTimeTaken < time - 0.9f);
+        Assert.True(Actions.currentTimeTaken < time - 0.9f);
         Assert.NotEqual(at, Character);
     }
 
@@ -64,7 +64,7 @@ public class LevelMenuTests
         game.Run("wait 9.5", "press PlayButton", "press SingleButton", "press Level1");
         Vector3 at = Character;
         game.Run("wait 2");
-        Assert.Equal((15f, at), (Player.currentTimeTaken, Character));
+        Assert.Equal((15f, at), (Actions.currentTimeTaken, Character));
         Text button = Game.Get<Text>("tutorialcfm");
         Assert.Equal("Next", button.text);
         game.Run("press tutorialbutton");
@@ -73,7 +73,7 @@ public class LevelMenuTests
         Assert.Equal("Confirm", button.text);
         game.Run("press tutorialbutton", "wait 1");
         Assert.False(Shown("tutorial"));
-        Assert.True(Player.currentTimeTaken < 15);
+        Assert.True(Actions.currentTimeTaken < 15);
         Assert.NotEqual(at, Character);
 
         game.Run("press PauseButton", "press QuitButton", "press QuitYesButton", "press PlayButton", "press SingleButton", "press Level2");

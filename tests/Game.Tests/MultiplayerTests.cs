@@ -1,3 +1,4 @@
+using static Game;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -5,9 +6,6 @@ using Xunit;
 
 public class MultiplayerTests
 {
-    static roomsolver Rooms => Camera.main.GetComponent<roomsolver>();
-    static NetworkScript Net => Game.Get<NetworkScript>("NetworkObject");
-    static playerscript Character => Game.Get<playerscript>("HumanAI");
 
     static Game QuickPlay()
     {
@@ -92,9 +90,16 @@ public class MultiplayerTests
     {
         var game = QuickPlay();
         game.Run("wait 0.5");
-        Move(game);
+        // Ghosts only take hits while the bot thinks: the turn is handed to it whenever it is back.
         GameObject ghost = null;
-        Assert.True(game.WaitFor(() => (ghost = Engine.objects.FirstOrDefault(o => o.GetComponent<GhostScript>() && o.name != "Ghost(Clone)")) != null, 10));
+        for (int frame = 0; frame < 1500; frame++)
+        {
+            if (Net.currentPlayerTurn == 0) Move(game);
+            game.Run("wait 0.02");
+            ghost = Engine.objects.LastOrDefault(o => o.GetComponent<GhostScript>() && o.name != "Ghost(Clone)");
+            if (ghost != null && Net.currentPlayerTurn != 0) break;
+        }
+        Assert.NotEqual(0, Net.currentPlayerTurn);
         Net.SendEventActivate(Rooms.ctnRoom.First(r => !r.isGoal && r != Character.m_currentRoomData).RoomID, (int)EventManager.ROOMEVENTSLIST.FOGROOM, 0, -1);
         var firstEvent = Camera.main.GetComponent<EventManager>().eventcontainer[0].GetComponent<EventScript>();
         float left = firstEvent.timer;

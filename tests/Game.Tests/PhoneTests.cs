@@ -1,9 +1,9 @@
+using static Game;
 using UnityEngine;
 using Xunit;
 
 public class PhoneTests
 {
-    static roomdata Room(string name) => Game.Get<roomdata>(name);
     static int Turns => Game.Get<NetworkScript>("NetworkObject").totalTurns;
 
     [Fact]

@@ -1,3 +1,4 @@
+using static Game;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -17,11 +18,6 @@ public class PuzzleTests
         return game;
     }
 
-    static roomsolver Rooms => Camera.main.GetComponent<roomsolver>();
-    static playerscript Character => Game.Get<playerscript>("HumanAI");
-    static NetworkScript Net => Game.Get<NetworkScript>("NetworkObject");
-    static PlayerActionsScript Player => Game.Get<PlayerActionsScript>("Player");
-    static roomdata Room(string name) => Game.Get<roomdata>(name);
     static string Doors(roomdata r) => string.Concat(new[] { r.upopen, r.rightopen, r.downopen, r.leftopen }.Select(o => o ? '1' : '0'));
 
     [Fact]
@@ -75,8 +71,8 @@ public class PuzzleTests
         Assert.Equal(Rooms.slotanchor[3], Game.Find("room4").transform.position);
         Assert.Equal((3, 4), (Room("room4").currentslot, Rooms.currentemptyslot));
         Assert.Equal(1, Net.totalTurns);
-        Assert.InRange(Player.currentTimeTaken, 14f, 15f);
-        Assert.True(Player.IsPlayerTurn);
+        Assert.InRange(Actions.currentTimeTaken, 14f, 15f);
+        Assert.True(Actions.IsPlayerTurn);
     }
 
     [Fact]
@@ -135,7 +131,7 @@ public class PuzzleTests
         Assert.Equal(0, Net.totalTurns);
         game.Run("wait 0.2");
         Assert.Equal(1, Net.totalTurns);
-        Assert.InRange(Player.currentTimeTaken, 14.8f, 15f);
+        Assert.InRange(Actions.currentTimeTaken, 14.8f, 15f);
     }
 
     [Fact]
