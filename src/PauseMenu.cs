@@ -244,6 +244,7 @@ public class PauseMenu : MonoBehaviour {
 		
 
 		sm.fadeoutcommand = false;
+		globalOption.isPaused = false;
 		sm.soundcontainer [23].Play ();
 
 	Application.LoadLevel("mainmenu");

@@ -55,6 +55,10 @@ public class LevelMenuTests
         Assert.False(Shown("Areyousure"));
         string log = game.Run("press QuitButton", "press QuitYesButton");
         Assert.Matches(@"\[scene\] mainmenu\s+\[sound\] Sounds/menubgm", log);
+        game.Run("wait 3", "press OptionButton", "slide OptionMenu/BGM 90", "wait 1");
+        GameObject ghost = Engine.objects.First(o => o.GetComponent<GhostScript>() && !o.destroyed);
+        game.Run("wait 5");
+        Assert.Equal((0.9f, true), (Game.Get<SoundManager>("GlobalOptions").soundcontainer[1].volume, ghost == null));
     }
 
     [Fact]
