@@ -374,7 +374,16 @@ public class PuzzleSolver {
         if (input.m_inOpen == true)
         {
             if (input.m_fCost > checkNode.m_fCost)
+            {
+                // Stays in the open list, and its entry moves to the new cost.
+                checkNode.m_inOpen = true;
                 input.SetNodeData(ref checkNode);
+                LinkedListNode<c_slotNumCostPair> entry = m_openList.First;
+                while (entry.Value.m_RC != input.m_id)
+                    entry = entry.Next;
+                m_openList.Remove(entry);
+                OpenListPush(new c_slotNumCostPair(input.m_id, input.m_fCost));
+            }
             return;
         }
         OpenListPush(new c_slotNumCostPair(checkNode.m_id, checkNode.m_fCost));

@@ -362,8 +362,11 @@ public class evilonescript : MonoBehaviour
 
     void Move(Vector3 dirVec)
     {
+        float distance = dirVec.magnitude;
         dirVec.Normalize();
-        dirVec *= Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult;
+        // A step never passes the target, so a long frame cannot carry it past the arrival
+        // tolerance.
+        dirVec *= Mathf.Min(Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult, distance);
         Vector3 newPlayerPos = transform.position;
         newPlayerPos += dirVec;
         transform.position = newPlayerPos;

@@ -659,9 +659,11 @@ public class playerscript : MonoBehaviour
 
 	void Move (Vector3 dirVec)
 	{
+		float distance = dirVec.magnitude;
 		dirVec.Normalize ();
-
-		dirVec *= Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult;
+		// A step never passes the target, so a long frame cannot carry it past the arrival
+		// tolerance.
+		dirVec *= Mathf.Min(Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult, distance);
 
 
 		Vector3 v = transform.position;

@@ -67,7 +67,6 @@ public class roomdata : MonoBehaviour{
 			int query = currentslot + 1;
 			int queryrow = query / col;
 			
-			// If this check fails the existing link is kept, not cleared.
 			if(CheckNeighbourCondition(query,puzzlesize) && queryrow == currentrow)
 			{
 				int neighbourroomdataindex = roommanager.slotRoomIndex[query];
@@ -80,6 +79,10 @@ public class roomdata : MonoBehaviour{
 					rightnext = null;
 				}
 
+			}
+			else
+			{
+				rightnext = null;
 			}
 		}
 		else
@@ -104,6 +107,10 @@ public class roomdata : MonoBehaviour{
 				{
 					leftnext = null;
 				}
+			}
+			else
+			{
+				leftnext = null;
 			}
 		}
 		else
@@ -131,6 +138,10 @@ public class roomdata : MonoBehaviour{
 					upnext = null;
 				}
 			}
+			else
+			{
+				upnext = null;
+			}
 		}
 		else
 		{
@@ -154,6 +165,10 @@ public class roomdata : MonoBehaviour{
 				{
 					downnext = null;
 				}
+			}
+			else
+			{
+				downnext = null;
 			}
 		}
 		else

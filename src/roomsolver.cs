@@ -441,9 +441,8 @@ public class roomsolver : MonoBehaviour
         disableinput = true;
 		Quaternion fromangle = room.transform.rotation;
         Quaternion toangle = Quaternion.Euler(room.transform.eulerAngles + rotangle);
-		// t counts from 0 to 1 over ROTDURATION seconds, but the loop stops once t reaches 0.55,
-		// so the rotation is snapped to toangle afterwards.
-		for (float t = 0; t < ROTDURATION; )
+		// t counts from 0 to 1 over ROTDURATION seconds; the rotation is then set to toangle.
+		for (float t = 0; t < 1; )
 		{
 			room.transform.rotation = Quaternion.Lerp (fromangle, toangle, t);
 			yield return new WaitForEndOfFrame();
@@ -458,7 +457,7 @@ public class roomsolver : MonoBehaviour
             sm.soundcontainer[randomghostsound].Play();
             StartCoroutine(SetGoalroomrotatingwarning());
 
-            for (float t = 0; t < ROTDURATION; )
+            for (float t = 0; t < 1; )
             {
                 room.transform.rotation = Quaternion.Lerp(toangle, fromangle, t);
                 yield return new WaitForEndOfFrame();
@@ -528,11 +527,11 @@ public class roomsolver : MonoBehaviour
         room.GetComponent<roomdata>().currentslot = currentemptyslot;
         currentemptyslot = temp;
         InitializeNeigbours(ctnRoom.Length);
-        // Stops within one unit of the anchor and then snaps, so a large frame step cannot
-        // overshoot and loop forever.
+        // No step passes the anchor, and within one unit the room snaps onto it, so a long frame
+        // cannot overshoot and loop forever.
         while (mag > 1.0f)
         {
-            room.transform.position += vec*Time.deltaTime * SHIFTROOMSPD;
+            room.transform.position += vec * Mathf.Min(Time.deltaTime * SHIFTROOMSPD, mag);
             mag = (slotanchor[tempempty] - room.transform.position).magnitude;
             yield return new WaitForEndOfFrame();
         }

@@ -120,6 +120,19 @@ public class EventTests
     }
 
     [Fact]
+    public void TheEvilOneEndsItsWalksOnACentreAtFullSpeed()
+    {
+        var game = PuzzleTests.Level(8);
+        UnityEngine.Random.seed = 3;
+        Events.StartEvent(EventManager.ROOMEVENTSLIST.EVILONE);
+        Transform evil = Game.Find("evilone").transform;
+        Vector3 start = evil.position;
+        // Fast forward and ten times the time: steps of 0.8 units.
+        game.Run("key Tab", "key Z");
+        Assert.True(game.WaitFor(() => OnARoomCentre(evil.position) && (evil.position.x, evil.position.y) != (start.x, start.y), 1));
+    }
+
+    [Fact]
     public void AnEvilOneAloneIsNotRolledAgainWhileItWalks()
     {
         var game = new Game(false, Enumerable.Repeat("gold", 9).Append("none").ToArray());

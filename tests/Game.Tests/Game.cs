@@ -47,4 +47,7 @@ public sealed class Game
     public static playerscript Character => Get<playerscript>("HumanAI");
     public static NetworkScript Net => Get<NetworkScript>("NetworkObject");
     public static PlayerActionsScript Actions => Get<PlayerActionsScript>("Player");
+
+    // Whether a point stands on a room's centre, depth aside.
+    public static bool OnARoomCentre(Vector3 p) => Rooms.slotanchor.Any(a => Mathf.Abs(a.x - p.x) + Mathf.Abs(a.y - p.y) < 0.01f);
 }

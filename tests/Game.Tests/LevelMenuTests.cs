@@ -109,5 +109,9 @@ public class LevelMenuTests
         Assert.Contains(Engine.lastGuiLabels, l => l.StartsWith("FPS: "));
         game.Run("key F2");
         Assert.Empty(Engine.lastGuiLabels);
+
+        // Both at once make a step a whole unit: the character still ends its walks on a centre.
+        game.Run("key Z", "key Tab");
+        Assert.True(game.WaitFor(() => OnARoomCentre(Character), 1));
     }
 }

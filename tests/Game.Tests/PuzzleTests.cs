@@ -73,6 +73,23 @@ public class PuzzleTests
         Assert.Equal(1, Net.totalTurns);
         Assert.InRange(Actions.currentTimeTaken, 14f, 15f);
         Assert.True(Actions.IsPlayerTurn);
+
+        // A one-second frame mid-slide: the room still stops on its slot.
+        game.Run("click room4");
+        Time.timeScale = 50;
+        game.Run("wait 0.02", "wait 1");
+        Assert.Equal(Rooms.slotanchor[4], Game.Find("room4").transform.position);
+        Assert.False(Rooms.disableinput);
+    }
+
+    [Fact]
+    public void ASlidRoomKeepsNoLinkToARoomItLeft()
+    {
+        var game = Level(2);
+        Assert.Equal(Game.Find("room3"), Room("room1").downnext);
+        game.Run("click room3", "wait 1");
+        Assert.Equal(2, Room("room3").currentslot);
+        Assert.Null(Room("room1").downnext);
     }
 
     [Fact]
@@ -119,6 +136,7 @@ public class PuzzleTests
         Assert.True(Game.Find("goalroomwarning").activeSelf);
         game.Run("wait 2");
         Assert.False(Game.Find("goalroomwarning").activeSelf);
+        game.Run("wait 0.2");
         Assert.Equal(doors, Doors(Room("room5")));
         Assert.Equal(before.eulerAngles, Game.Find("room5").transform.rotation.eulerAngles);
     }
