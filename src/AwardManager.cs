@@ -33,9 +33,9 @@ public class AwardManager : MonoBehaviour {
         FileInfo file = new FileInfo(Application.persistentDataPath + "/award.txt");
         print("FILE SAVED TO :" + Application.persistentDataPath);
         StreamWriter writer;
-        // A missing file gets the default template rather than the current list, and ten more
-        // "none" entries are added to awardcontainer.
-        if (!file.Exists)
+        // A missing file gets the default template only while no awards are loaded; otherwise the
+        // file is written from the list below.
+        if (!file.Exists && awardcontainer.Count == 0)
         {    
             writer = file.CreateText();
             CreateDefaultLevelTemplate(ref writer);

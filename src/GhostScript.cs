@@ -126,7 +126,7 @@ public class GhostScript : MonoBehaviour {
                 {
                     // Int range excludes 9, so one of sound slots 6, 7 or 8 plays.
                     sm.soundcontainer[Random.Range(6, 9)].Play();     //play random hitghost sound
-                    pm.RetrieveParticle("EnemyDeathParticles", 2, this.transform.position, Quaternion.Euler(90, 0, 0));
+                    if (pm) { pm.RetrieveParticle("EnemyDeathParticles", 2, this.transform.position, Quaternion.Euler(90, 0, 0)); }
                     DestroyObject(ghost);
                     net.SendIncrementGhostHit(1);
 

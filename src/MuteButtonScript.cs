@@ -25,8 +25,8 @@ public class MuteButtonScript : MonoBehaviour {
 		// checkbox check / uncheck
 		if(!GetComponent<Toggle>().isOn)
 		{
-			globalOption.isMusicOn = false;
-			globalOption.isFXOn = false;
+			globalOption.isMusicOn = true;
+			globalOption.isFXOn = true;
 			
 			if (BGMSlider.value <= 0) {
 				BGMSlider.value = globalOption.BGMVolume;
@@ -39,8 +39,8 @@ public class MuteButtonScript : MonoBehaviour {
 			globalOption.BGMVolume = BGMSlider.value;
 			globalOption.SFXVolume = SGXSlider.value;
 		} else {
-			globalOption.isMusicOn = true;
-			globalOption.isFXOn = true;
+			globalOption.isMusicOn = false;
+			globalOption.isFXOn = false;
 			BGMSlider.value = 0;
 			SGXSlider.value = 0;
 		}			

@@ -349,7 +349,7 @@ public class PlayerActionsScript : MonoBehaviour
     {
         for (int i = 0; i < Input.touchCount; i++)
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Moved)
+            if (Input.GetTouch(i).phase == TouchPhase.Moved)
             {
                 handtouches.Add(Input.GetTouch(i).deltaPosition);
             }

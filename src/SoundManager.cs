@@ -89,7 +89,7 @@ public class SoundManager : MonoBehaviour {
         InitializeSound(ref soundcontainer[(int)SOUNDLIST.BGM], "Sounds/bgm", true);
         soundcontainer[(int)SOUNDLIST.BGM].volume = globalop.BGMVolume;
         InitializeSound(ref soundcontainer[(int)SOUNDLIST.MAINMENUBGM], "Sounds/menubgm", true);
-        soundcontainer[(int)SOUNDLIST.BGM].volume = globalop.BGMVolume;
+        soundcontainer[(int)SOUNDLIST.MAINMENUBGM].volume = globalop.BGMVolume;
         InitializeSound(ref soundcontainer[(int)SOUNDLIST.MOVEROOM1], "Sounds/Room_Swipe_01", false);
         InitializeSound(ref soundcontainer[(int)SOUNDLIST.MOVEROOM2], "Sounds/Room_Swipe_02", false);
         InitializeSound(ref soundcontainer[(int)SOUNDLIST.MOVEROOM3], "Sounds/Room_Swipe_03", false);

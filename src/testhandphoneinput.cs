@@ -33,7 +33,7 @@ public class testhandphoneinput : MonoBehaviour
     {
         for (int i = 0; i < Input.touchCount; i++)
         {
-            if (Input.GetTouch(0).phase == TouchPhase.Moved)
+            if (Input.GetTouch(i).phase == TouchPhase.Moved)
             {
                 handtouches.Add(Input.GetTouch(i).deltaPosition);
             }
@@ -80,7 +80,7 @@ public class testhandphoneinput : MonoBehaviour
         if (handtouches.Count > 1)
         {
             int endindex = handtouches.Count - 1 < 0 ? 0 : handtouches.Count - 1;
-            int middleindex = endindex / 2;
+            int middleindex = (endindex + 1) / 2;
             if (handtouches[middleindex].x < handtouches[0].x)
             {
                 return handDirection.ROTATELEFT;

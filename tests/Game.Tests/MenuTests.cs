@@ -163,6 +163,7 @@ public class MenuTests
         Assert.Equal(30, options.BGMVolume);
         Assert.Equal(0.2f, sounds[(int)SoundManager.SOUNDLIST.CRACK].volume, 3);
         game.Run("toggle Mute on", "wait 0.1");
+        Assert.Equal((false, false), (options.isMusicOn, options.isFXOn));
         Assert.Equal(0, Game.Get<Slider>("BGM").value);
         Assert.Equal(0, Game.Get<Slider>("SGX").value);
         Assert.Equal((0f, 0f), (options.BGMVolume, options.SFXVolume));
