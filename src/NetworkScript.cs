@@ -366,7 +366,7 @@ public class NetworkScript : MonoBehaviour {
 	//ghhost hit and move a slot
 	public void SendIncrementGhostHit(int count)
 	{
-		RPC ("IncrementGhostHit", RPCMode.All, 1);
+		RPC ("IncrementGhostHit", RPCMode.All, count);
 	}
 
 	/*

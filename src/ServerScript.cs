@@ -84,19 +84,22 @@ public class ServerScript : MonoBehaviour {
 				PlayerID=i;
 				networkScript.PlayersIDs[i] = PlayerID;
 				NetworkIdToPlayerID.Add(player, PlayerID);
+				numOfPlayer++;
 				break;
 			}
 		}
 		
 		networkView.RPC("SetPlayerID", player, PlayerID);
 		networkView.RPC ("SetRandSeed", player, globalOptions.RandSeed);
-		numOfPlayer++;
 	}
 	
 	void OnPlayerDisconnected(NetworkPlayer player)
 	{
 		Network.RemoveRPCs(player);
-		int DisconnectedID=NetworkIdToPlayerID[player];
+		int DisconnectedID;
+		// A player that found no free seat was never counted, and has nothing to hand back.
+		if(!NetworkIdToPlayerID.TryGetValue(player, out DisconnectedID))
+			return;
 		Debug.Log("Disconnect player id: "+DisconnectedID);
 		networkScript.PlayersIDs[DisconnectedID] = -1;
 		if(DisconnectedID == networkScript.currentPlayerTurn) {

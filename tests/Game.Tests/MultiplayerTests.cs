@@ -146,6 +146,14 @@ public class MultiplayerTests
         Assert.Equal(new[] { 0, NetworkScript.AI_ID, -1, -1 }, Net.PlayersIDs);
         Assert.Contains("Got no player now", game.Output);
 
+        // A fourth joiner finds no seat: its leaving hands nothing back, and the bot sits again
+        // once the seated three have left.
+        var peers = new[] { "a", "b", "c", "d" }.Select(ip => new NetworkPlayer { ipAddress = ip }).ToArray();
+        foreach (var p in peers) Engine.SendToAll("OnPlayerConnected", p);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, Net.PlayersIDs);
+        foreach (var p in peers.Reverse()) Engine.SendToAll("OnPlayerDisconnected", p);
+        Assert.Equal(new[] { 0, NetworkScript.AI_ID, -1, -1 }, Net.PlayersIDs);
+
         Engine.SendToAll("OnDisconnectedFromServer", default(NetworkDisconnection));
         Assert.True(Game.Find("ErrorPanel").activeSelf);
         Assert.False(Camera.main.GetComponent<globaldata>().Prevent);
