@@ -124,8 +124,8 @@ public class GhostScript : MonoBehaviour {
             {
                 if (hit.collider && hit.collider.gameObject.name == ghost.name)
                 {
-                    // Int range excludes 9, so one of sound slots 6, 7 or 8 plays.
-                    sm.soundcontainer[Random.Range(6, 9)].Play();     //play random hitghost sound
+                    // Int range excludes DOOROPEN, so one of the three ghost sounds plays.
+                    sm.soundcontainer[Random.Range((int)SoundManager.SOUNDLIST.GHOSTDIE1, (int)SoundManager.SOUNDLIST.DOOROPEN)].Play();     //play random hitghost sound
                     if (pm) { pm.RetrieveParticle("EnemyDeathParticles", 2, this.transform.position, Quaternion.Euler(90, 0, 0)); }
                     DestroyObject(ghost);
                     net.SendIncrementGhostHit(1);

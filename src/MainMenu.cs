@@ -248,9 +248,9 @@ public class MainMenu : MonoBehaviour {
     }
     public void HowToPlay_LeftTrigger()
     {
-        // Lower pitch for going back, higher for forward, on the same sound slot 25.
-        so.soundcontainer[25].pitch = Random.Range(0.2f,0.5f);
-        so.soundcontainer[25].Play();
+        // Lower pitch for going back, higher for forward, on the same page-flip sound.
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].pitch = Random.Range(0.2f,0.5f);
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].Play();
         // Clamps at page 0; the arrows are shown or hidden so neither end can be stepped past.
         howtoplayindex = (howtoplayindex > 0) ? --howtoplayindex : 0;
 
@@ -259,8 +259,8 @@ public class MainMenu : MonoBehaviour {
     }
     public void HowToPlay_RightTrigger()
     {
-        so.soundcontainer[25].pitch = Random.Range(0.6f, 1f);
-        so.soundcontainer[25].Play();
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].pitch = Random.Range(0.6f, 1f);
+        so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].Play();
         howtoplayindex = (howtoplayindex < 4) ? ++howtoplayindex : howtoplayindex;
 
         if (howtoplayindex == 4) { howtoplay_rightbutton.SetActive(false); }

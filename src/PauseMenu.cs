@@ -137,17 +137,17 @@ public class PauseMenu : MonoBehaviour {
 	public void TriggerReplayButton()
 	{
 		RestartAreYouSure.SetActive (true);
-		sm.soundcontainer [23].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 		foreach (Transform child in RestartAreYouSure.transform) {
 			child.transform.gameObject.SetActive(true);
 				}
 	}
 	public void TriggerReplayAcceptButton()
 	{
-		sm.soundcontainer [23].Play ();
-		// Stopping before Play restarts clip 0 from the beginning instead of leaving it running.
-		sm.soundcontainer [0].Stop ();
-		sm.soundcontainer [0].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
+		// Stopping before Play restarts the level music instead of leaving it running.
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Stop ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Play ();
 		sm.fadeoutcommand = false;
 		// Reloads the current scene by index, restarting the level.
 		Application.LoadLevel (Application.loadedLevel);
@@ -161,9 +161,9 @@ public class PauseMenu : MonoBehaviour {
 	}
 	public void TriggerLevelSelection()
 	{
-		sm.soundcontainer [23].Play ();
-		sm.soundcontainer [0].Stop ();
-		sm.soundcontainer [0].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Stop ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Play ();
 		globalOption.isfastforward = false;
 		Application.LoadLevel("LevelSelection");
 	}
@@ -174,19 +174,19 @@ public class PauseMenu : MonoBehaviour {
 		// the state before the toggle.
 		net.SendFastForwardState(!globalOption.isfastforward);
 		if (globalOption.isfastforward) {
-			sm.soundcontainer [23].Play ();
+			sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 				} else {
-			sm.soundcontainer [24].Play ();
+			sm.soundcontainer [(int)SoundManager.SOUNDLIST.CANCELBTN].Play ();
 		}
 	}
 	
 	public void TriggerPauseButton()
-	{					sm.soundcontainer [23].Play ();
+	{					sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 		globalOption.isPaused = true;
 	}
 	public void TriggerResumeButton()
 	{
-		sm.soundcontainer [23].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 		globalOption.isPaused = false;
 		// Also hides the background and children here, since Update stops touching the menu once
 		// unpaused.
@@ -202,7 +202,7 @@ public class PauseMenu : MonoBehaviour {
 	
 	public void TriggerOptionButton()
 	{
-		sm.soundcontainer [23].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 		OptionMenu.SetActive (true);
 		State = PauseMenuState.OPTIONS;
 	}
@@ -210,7 +210,7 @@ public class PauseMenu : MonoBehaviour {
 	public void TriggerQuitButton()
 	{
 		AreYouSure.SetActive (true);
-		sm.soundcontainer [23].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 		globalOption.isfastforward = false;
 		foreach (Transform child in AreYouSure.transform) {
 			child.transform.gameObject.SetActive (true);
@@ -220,7 +220,7 @@ public class PauseMenu : MonoBehaviour {
 	
 	public void TriggerBackButton()
 	{
-		sm.soundcontainer [24].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.CANCELBTN].Play ();
 		// Back only affects the options page; from MAIN it just plays the sound.
 		if (State == PauseMenuState.OPTIONS)
 		{
@@ -230,7 +230,7 @@ public class PauseMenu : MonoBehaviour {
 	
 	public void TriggerQuitNoButton()
 	{
-		sm.soundcontainer [24].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.CANCELBTN].Play ();
 		foreach (Transform child in AreYouSure.transform)
 		{
 			child.transform.gameObject.SetActive (false);
@@ -245,7 +245,7 @@ public class PauseMenu : MonoBehaviour {
 
 		sm.fadeoutcommand = false;
 		globalOption.isPaused = false;
-		sm.soundcontainer [23].Play ();
+		sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
 
 	Application.LoadLevel("mainmenu");
 
@@ -281,9 +281,9 @@ public class PauseMenu : MonoBehaviour {
 		if (globalOption.currentLevel < 10)
 		{
 			sm.fadeoutcommand = false;
-			sm.soundcontainer [23].Play ();
-			sm.soundcontainer [0].Stop ();
-			sm.soundcontainer [0].Play ();
+			sm.soundcontainer [(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play ();
+			sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Stop ();
+			sm.soundcontainer [(int)SoundManager.SOUNDLIST.BGM].Play ();
 			// All Next* arrays must hold an entry at each index below 10.
 			globalOption.levelinfo = globalOption.Nextlevelinfo[globalOption.currentLevel];
 			globalOption.playerstartslot = globalOption.Nextplayerstartslot[globalOption.currentLevel];

@@ -49,8 +49,8 @@ public class tutorialscript : MonoBehaviour
             if (tutorialcount < 2)
             {
                 //for movetutorial
-                so.soundcontainer[25].pitch = Random.Range(0.6f, 1.0f);
-                so.soundcontainer[25].Play();
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].pitch = Random.Range(0.6f, 1.0f);
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].Play();
                 tutorialcount++;
                 if(tutorialcount == 2)
                 {
@@ -59,7 +59,7 @@ public class tutorialscript : MonoBehaviour
             }
             else
             {
-                so.soundcontainer[23].Play();
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
                 go.tutoriallock = false;
                 this.gameObject.SetActive(false);
             }
@@ -69,8 +69,8 @@ public class tutorialscript : MonoBehaviour
             if (tutorialcount < 1)
             {
                 //for movetutorial
-                so.soundcontainer[25].pitch = Random.Range(0.6f, 1.0f);
-                so.soundcontainer[25].Play();
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].pitch = Random.Range(0.6f, 1.0f);
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.PAGEFLIP].Play();
                 tutorialcount++;
                 if (tutorialcount == 1)
                 {
@@ -79,7 +79,7 @@ public class tutorialscript : MonoBehaviour
             }
             else
             {
-                so.soundcontainer[23].Play();
+                so.soundcontainer[(int)SoundManager.SOUNDLIST.ACCEPTBTN].Play();
                 go.tutoriallock = false;
                 this.gameObject.SetActive(false);
             }

@@ -124,7 +124,7 @@ public class evilonescript : MonoBehaviour
             }
             other.GetComponent<playerscript>().StartCoroutine("delaymoveoff");
             pm.RetrieveParticle("EnemyDeathParticles",2,transform.position, Quaternion.Euler(90,0,0));
-            sm.soundcontainer[Random.Range(6, 9)].Play();
+            sm.soundcontainer[Random.Range((int)SoundManager.SOUNDLIST.GHOSTDIE1, (int)SoundManager.SOUNDLIST.DOOROPEN)].Play();
             evilevent.timer = 0;
         }
     }
@@ -147,7 +147,7 @@ public class evilonescript : MonoBehaviour
         {
             if (isEnter)
             {
-                sm.soundcontainer[9].Play();
+                sm.soundcontainer[(int)SoundManager.SOUNDLIST.DOOROPEN].Play();
                 // A door plays forward on entry; on exit it plays at speed -1 from the clip end,
                 // so it closes.
                 other.animation["DOORACTION"].speed = 1;

@@ -97,8 +97,8 @@ public class levelselection : MonoBehaviour {
 	IEnumerator MakeThunder(float start, float end)
 	{
 		isthunder = true;
-		// The int overload of Random.Range excludes the upper bound, so this picks sound 17 or 18.
-		int randthunder = Random.Range(17, 19);
+		// The int overload of Random.Range excludes the upper bound, so thunder 1 or 2 plays.
+		int randthunder = Random.Range((int)SoundManager.SOUNDLIST.THUNDER1, (int)SoundManager.SOUNDLIST.CRACK);
 		so.soundcontainer[randthunder].Play ();
 
 		// Rises at 20 units per second to 3.5, about 0.18 s, then fades at 3 per second, about 1.2
@@ -136,7 +136,7 @@ public class levelselection : MonoBehaviour {
 
 	public void TriggerBack()
 	{
-		so.soundcontainer[24].Play ();
+		so.soundcontainer[(int)SoundManager.SOUNDLIST.CANCELBTN].Play ();
 		Application.LoadLevel("mainmenu");
 	}
 
@@ -150,8 +150,8 @@ public class levelselection : MonoBehaviour {
 		if(info.canselect == false)
 			return;
 
-		so.soundcontainer[20].Play ();
-		so.soundcontainer[0].Play ();
+		so.soundcontainer[(int)SoundManager.SOUNDLIST.SPOOKYLEVELPRESS].Play ();
+		so.soundcontainer[(int)SoundManager.SOUNDLIST.BGM].Play ();
 
 		List<int> randomslots = new List<int>();
 		// Slots 0 to 8 cover the 3x3 grid set below; removing each pick keeps start, empty and
@@ -192,8 +192,8 @@ public class levelselection : MonoBehaviour {
 		if(info.canselect == false)
 			return;
 		
-		so.soundcontainer[20].Play ();
-		so.soundcontainer[0].Play ();
+		so.soundcontainer[(int)SoundManager.SOUNDLIST.SPOOKYLEVELPRESS].Play ();
+		so.soundcontainer[(int)SoundManager.SOUNDLIST.BGM].Play ();
 		go.levelinfo = info.leveldata;
 		go.playerstartslot = info.playerstartslot;
 		go.emptyslotnumber = info.emptyslotnumber;

@@ -124,7 +124,7 @@ public class playerscript : MonoBehaviour
 		breakingball = GameObject.Find("break");
 		breakingball.SetActive(false);
 
-		sm.soundcontainer[22].Play();
+		sm.soundcontainer[(int)SoundManager.SOUNDLIST.CHARACTERWINDSOUND].Play();
 	}
 
 	void PlaceFootPrint()
@@ -220,7 +220,7 @@ public class playerscript : MonoBehaviour
 	IEnumerator WinningCondition()
 	{
 		//play stunned sound for the ghost
-		sm.soundcontainer[21].Play();
+		sm.soundcontainer[(int)SoundManager.SOUNDLIST.CAMERAZOOMSOUND].Play();
 		
 		sm.fadeoutcommand = true;
 		animation.Stop();
@@ -233,18 +233,18 @@ public class playerscript : MonoBehaviour
 		breakingball.SetActive(true);
 		
 		//sound to ball breaking
-		sm.soundcontainer[19].Play();
+		sm.soundcontainer[(int)SoundManager.SOUNDLIST.CRACK].Play();
 
 		yield return new WaitForSeconds(1.5f);
 		//sound to ball cracking
-		sm.soundcontainer[16].Play();
+		sm.soundcontainer[(int)SoundManager.SOUNDLIST.GLASSBREAK].Play();
 
 		breakingball.animation.Play("break");
 
 		yield return new WaitForSeconds(2f);
 		
 		//ghost sound to being trapped
-		sm.soundcontainer[12].Play();
+		sm.soundcontainer[(int)SoundManager.SOUNDLIST.ENDMUSIC].Play();
 
 		globaloptions GO = globaldata.GetComponent<globaloptions>();
 		NetworkScript net = GameObject.Find("NetworkObject").GetComponent<NetworkScript>();
@@ -348,7 +348,7 @@ public class playerscript : MonoBehaviour
 			{
 				pm.RetrieveParticle("teleporteffect",2.0f,transform.position,this.transform.rotation);
 				
-				sm.soundcontainer[11].Play();
+				sm.soundcontainer[(int)SoundManager.SOUNDLIST.TELEPORT].Play();
 				
 				net.SendTeleportRoom(targetroom.RoomID);
 				pm.RetrieveParticle("teleporteffect",2.0f,transform.position,this.transform.rotation);
@@ -416,7 +416,7 @@ public class playerscript : MonoBehaviour
 			if(isEnter == true)
 			{
 				//sound
-				sm.soundcontainer[9].Play();
+				sm.soundcontainer[(int)SoundManager.SOUNDLIST.DOOROPEN].Play();
 
 				other.animation["DOORACTION"].speed = 1;
 				other.animation.Play("DOORACTION");

@@ -430,7 +430,7 @@ public class roomsolver : MonoBehaviour
         //z = -2.92
 
         Vector3 ynewpos = room.transform.position;
-        sm.soundcontainer[5].Play();
+        sm.soundcontainer[(int)SoundManager.SOUNDLIST.ROTATEROOM].Play();
         float temp = ynewpos.z;
         // Lifts the room forward on z while it turns so it does not clip its neighbours, and
         // restores z afterwards.
@@ -453,7 +453,7 @@ public class roomsolver : MonoBehaviour
         // are left unchanged.
         if (room.GetComponent<roomdata>().isGoal)
         {
-            int randomghostsound = Random.Range(6, 9);
+            int randomghostsound = Random.Range((int)SoundManager.SOUNDLIST.GHOSTDIE1, (int)SoundManager.SOUNDLIST.DOOROPEN);
             sm.soundcontainer[randomghostsound].Play();
             StartCoroutine(SetGoalroomrotatingwarning());
 
@@ -509,7 +509,7 @@ public class roomsolver : MonoBehaviour
     IEnumerator ShiftingRoom(GameObject room)
     {
         disableinput = true;
-        int randommovesound = Random.Range(2, 5);
+        int randommovesound = Random.Range((int)SoundManager.SOUNDLIST.MOVEROOM1, (int)SoundManager.SOUNDLIST.ROTATEROOM);
         sm.soundcontainer[randommovesound].Play();
         // The target is computed before the swap below, because currentemptyslot then becomes the
         // slot the room is leaving.
