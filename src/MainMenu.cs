@@ -72,20 +72,20 @@ public class MainMenu : MonoBehaviour {
         OptionMenu.SetActive (false);
 
 		ButtonList = new GameObject[(int)ButtonType.NUMOFBUTTON];
-		ButtonList[0] = GameObject.Find("SingleButton");
-		ButtonList[1] = GameObject.Find("MultiplayerButton");
-		ButtonList[2] = GameObject.Find("OptionButton");
-		ButtonList[3] = GameObject.Find("CreditButton");
-		ButtonList[4] = GameObject.Find("QuickPlayButton");
-		ButtonList[5] = GameObject.Find("CustomButton");
-        ButtonList[8] = GameObject.Find("BackButton");
-        ButtonList[6] = GameObject.Find("InputField");
-        ButtonList[7] = GameObject.Find("CustomStartButton");
-        ButtonList[9] = GameObject.Find("QuitButton");
-        ButtonList[10] = GameObject.Find("Credits");
-        ButtonList[11] = GameObject.Find("Howtoplay");
-        ButtonList[12] = GameObject.Find("HowButton");
-        ButtonList[13] = GameObject.Find("PlayButton");
+		ButtonList[(int)ButtonType.SINGLE] = GameObject.Find("SingleButton");
+		ButtonList[(int)ButtonType.MULTI] = GameObject.Find("MultiplayerButton");
+		ButtonList[(int)ButtonType.OPTION] = GameObject.Find("OptionButton");
+		ButtonList[(int)ButtonType.CREDIT] = GameObject.Find("CreditButton");
+		ButtonList[(int)ButtonType.QUICK] = GameObject.Find("QuickPlayButton");
+		ButtonList[(int)ButtonType.CUSTOM] = GameObject.Find("CustomButton");
+        ButtonList[(int)ButtonType.BACK] = GameObject.Find("BackButton");
+        ButtonList[(int)ButtonType.TEXT] = GameObject.Find("InputField");
+        ButtonList[(int)ButtonType.CUSTOM_START] = GameObject.Find("CustomStartButton");
+        ButtonList[(int)ButtonType.QUIT] = GameObject.Find("QuitButton");
+        ButtonList[(int)ButtonType.CREDITS] = GameObject.Find("Credits");
+        ButtonList[(int)ButtonType.HOW] = GameObject.Find("Howtoplay");
+        ButtonList[(int)ButtonType.HOWBUTTON] = GameObject.Find("HowButton");
+        ButtonList[(int)ButtonType.PLAY] = GameObject.Find("PlayButton");
         // Any value other than the starting state works, so the first ChangeState call lays out
         // the buttons.
         previousState = menuState.MULTIPLAYER;
@@ -283,11 +283,11 @@ public class MainMenu : MonoBehaviour {
 			OptionMenu.SetActive (false);
             titletext.text = "Poltergeist Mansion";
 
-            ButtonList[13].SetActive(true);
-			ButtonList[2].SetActive (true);
-			ButtonList[3].SetActive (true);
-            ButtonList[12].SetActive(true);
-            ButtonList[9].SetActive(true);
+            ButtonList[(int)ButtonType.PLAY].SetActive(true);
+			ButtonList[(int)ButtonType.OPTION].SetActive (true);
+			ButtonList[(int)ButtonType.CREDIT].SetActive (true);
+            ButtonList[(int)ButtonType.HOWBUTTON].SetActive(true);
+            ButtonList[(int)ButtonType.QUIT].SetActive(true);
 			break;
 		case menuState.MULTIPLAYER:
 			ButtonList [(int)ButtonType.QUICK].SetActive (true);
