@@ -102,8 +102,7 @@ public class EventScript : MonoBehaviour {
 		eventtype=eventregister;
 		Text datext = scrollbar.transform.FindChild("Text").GetComponent<Text>();
 		
-		// Index 0 is taken to be FOGROOM; the other branches compare the enum by name.
-		if((int)eventtype == 0){
+		if(eventtype == EventManager.ROOMEVENTSLIST.FOGROOM){
 			scrollbar.transform.FindChild("eventtypedisplay").GetComponent<Image>().sprite = eventmanager.fogsprite;
             sm.soundcontainer[(int)SoundManager.SOUNDLIST.SPAWNFOG].Play();
              
@@ -177,22 +176,22 @@ public class EventScript : MonoBehaviour {
 
         switch (doorID)
         {
-            case (0): //RIGHT
+            case (int)roomdata.SIDE_TYPE.right:
                 for (int i = 0; i < 4; ++i)
                 {
                     if (displacements[i].x > 1) { return Doors[i]; }
                 } break;
-            case (1)://LEFT
+            case (int)roomdata.SIDE_TYPE.left:
                 for (int i = 0; i < 4; ++i)
                 {
                     if (displacements[i].x < -1) { return Doors[i]; }
                 } break;
-            case (2)://UP
+            case (int)roomdata.SIDE_TYPE.up:
                 for (int i = 0; i < 4; ++i)
                 {
                     if (displacements[i].y > 1) { return Doors[i]; }
                 } break;
-            case (3)://DOWN
+            case (int)roomdata.SIDE_TYPE.down:
                 for (int i = 0; i < 4; ++i)
                 {
                     if (displacements[i].y < -1) { return Doors[i]; }

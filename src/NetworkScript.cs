@@ -415,7 +415,7 @@ public class NetworkScript : MonoBehaviour {
 		playerscript HumanAI=GameObject.Find ("HumanAI").GetComponent<playerscript> ();
 		HumanAI.transform.position = position;		
 		HumanAI.m_targetPos = position;
-		HumanAI.m_aiState = 2;
+		HumanAI.m_aiState = (int)playerscript.e_AIState.reached;
 	}
 	
 	//set room when move / Automatically called
@@ -577,7 +577,7 @@ public class NetworkScript : MonoBehaviour {
 		HumanAI.m_targetPos = room.transform.position;
 		HumanAI.m_currentSlotNum = room.currentslot;
 		HumanAI.m_currentRoomData = room;
-		HumanAI.m_aiState = 2;//arrived
+		HumanAI.m_aiState = (int)playerscript.e_AIState.reached;
 	}
 
 	[RPC]

@@ -206,8 +206,8 @@ public class PlayerActionsScript : MonoBehaviour
                                 roomdata data = hit.collider.gameObject.GetComponent<roomdata>();
                                 int id = data.RoomID;
                                 
-                                // Code 4 here; swipes use 0 to 3 for right, left, up, down.
-                                net.SendMoveRoom(id, 4);
+                                // A click sends DEBUG; a swipe sends its own direction.
+                                net.SendMoveRoom(id, (int)roomsolver.MOVEDIRECTION.DEBUG);
                                 IsPlayerTurn = false;
                                 net.NextTurn();
                             }
@@ -565,7 +565,7 @@ public class PlayerActionsScript : MonoBehaviour
                         NumberOfTurn++;
                         DisplayRotatingUI(false);
 
-                        net.SendMoveRoom(RoomID, 0);
+                        net.SendMoveRoom(RoomID, (int)roomsolver.MOVEDIRECTION.MOVERIGHT);
                         IsPlayerTurn = false;
                         net.NextTurn();
                         RemoveInvalid();
@@ -585,7 +585,7 @@ public class PlayerActionsScript : MonoBehaviour
                         NumberOfTurn++;
                         DisplayRotatingUI(false);
 
-                        net.SendMoveRoom(RoomID, 1);
+                        net.SendMoveRoom(RoomID, (int)roomsolver.MOVEDIRECTION.MOVELEFT);
                         IsPlayerTurn = false;
                         net.NextTurn();
                         RemoveInvalid();
@@ -608,7 +608,7 @@ public class PlayerActionsScript : MonoBehaviour
                         NumberOfTurn++;
                         DisplayRotatingUI(false);
 
-                        net.SendMoveRoom(RoomID, 2);
+                        net.SendMoveRoom(RoomID, (int)roomsolver.MOVEDIRECTION.MOVEUP);
                         IsPlayerTurn = false;
                         net.NextTurn();
                         RemoveInvalid();
@@ -628,7 +628,7 @@ public class PlayerActionsScript : MonoBehaviour
                         NumberOfTurn++;
                         DisplayRotatingUI(false);
 
-                        net.SendMoveRoom(RoomID, 3);
+                        net.SendMoveRoom(RoomID, (int)roomsolver.MOVEDIRECTION.MOVEDOWN);
                         IsPlayerTurn = false;
                         net.NextTurn();
                         RemoveInvalid();

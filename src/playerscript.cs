@@ -103,7 +103,7 @@ public class playerscript : MonoBehaviour
 		m_currentRoomData = GetRoom(m_currentSlotNum);
 
 		SetTargetPos (m_currentRoomData.transform.position);
-		SetAIState (1);
+		SetAIState ((int)e_AIState.moving);
 
 		sm = GameObject.Find("GlobalOptions").GetComponent<SoundManager>();
 		pm = GameObject.Find("particlemanagement").GetComponent<particlemanager>();
