@@ -17,7 +17,7 @@ public class PauseMenu : MonoBehaviour {
 		sm = GameObject.Find ("GlobalOptions").GetComponent<SoundManager> ();
 
 		GameObject keyParent = GameObject.Find ("Canvas").transform.FindChild ("keyparent").gameObject;
-		GameObject fastforwardButton = keyParent.transform.FindChild ("RandomButton").gameObject;
+		GameObject randomButton = keyParent.transform.FindChild ("RandomButton").gameObject;
 		GameObject replayButton = keyParent.transform.FindChild ("ReplayButton").gameObject;
 		GameObject levelSelectionButton = keyParent.transform.FindChild ("LevelSelectionButton").gameObject;
 
@@ -65,17 +65,17 @@ public class PauseMenu : MonoBehaviour {
 		State = PauseMenuState.MAIN;
 
 
-		// Single player gets replay and level select; network play gets only the fast-forward
+		// Single player gets replay and level select; network play gets only the random replay
 		// button.
 		if(globalOption.isSinglePlayer)
 		{
-			fastforwardButton.SetActive(false);
+			randomButton.SetActive(false);
 			replayButton.SetActive(true);
 			levelSelectionButton.SetActive(true);
 		}
 		else
 		{
-			fastforwardButton.SetActive(true);
+			randomButton.SetActive(true);
 			replayButton.SetActive(false);
 			levelSelectionButton.SetActive(false);
 		}
@@ -260,8 +260,8 @@ public class PauseMenu : MonoBehaviour {
 		if (globalOption)
 		{
 			// Looks the slider up on every change rather than caching it.
-			GameObject canvas = GameObject.Find ("Canvas").transform.FindChild ("OptionMenu").transform.FindChild ("BGM").gameObject;
-			globalOption.BGMVolume = canvas.GetComponent<Slider> ().value;
+			GameObject slider = GameObject.Find ("Canvas").transform.FindChild ("OptionMenu").transform.FindChild ("BGM").gameObject;
+			globalOption.BGMVolume = slider.GetComponent<Slider> ().value;
 
 		}
 	}
@@ -269,8 +269,8 @@ public class PauseMenu : MonoBehaviour {
 	{
 		if (globalOption)
 		{
-			GameObject canvas = GameObject.Find ("Canvas").transform.FindChild ("OptionMenu").transform.FindChild ("SGX").gameObject;
-			globalOption.SFXVolume = canvas.GetComponent<Slider> ().value;
+			GameObject slider = GameObject.Find ("Canvas").transform.FindChild ("OptionMenu").transform.FindChild ("SGX").gameObject;
+			globalOption.SFXVolume = slider.GetComponent<Slider> ().value;
 		}
 	}
 	

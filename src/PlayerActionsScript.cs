@@ -401,10 +401,10 @@ public class PlayerActionsScript : MonoBehaviour
     {
         if (handtouches.Count <= 1)
         {
-            // Clamps to 0 for an empty list; neutral is half of the last index.
-            int whichtouch = handtouches.Count - 1 < 0 ? 0 : handtouches.Count - 1;
-            int neutral = whichtouch / 2;
-            if (handtouches[neutral].x < handtouches[0].x)
+            // Clamps to 0 for an empty list; the middle index is half of the last.
+            int endindex = handtouches.Count - 1 < 0 ? 0 : handtouches.Count - 1;
+            int middleindex = endindex / 2;
+            if (handtouches[middleindex].x < handtouches[0].x)
             {
                 if (room && data)
                 {
@@ -423,7 +423,7 @@ public class PlayerActionsScript : MonoBehaviour
                 }
                 return handDirection.ROTATELEFT;
             }
-            else if (handtouches[neutral].x > handtouches[0].x)
+            else if (handtouches[middleindex].x > handtouches[0].x)
             {
                 if (room && data)
                 {

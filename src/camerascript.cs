@@ -14,7 +14,7 @@ public class camerascript : MonoBehaviour
 	float finalmagz;
 	float horizontalmag;
 	playerscript player;
-    roomsolver roomdata;
+    roomsolver roominfo;
 	const float DEFAULTANCHOR = 1.4f;
     float lerptime;
 	void Start()
@@ -26,7 +26,7 @@ public class camerascript : MonoBehaviour
         finalmagz = gameanchorptz - initialposz;
 		horizontalmag = finalmagz;
 		player = GameObject.Find("HumanAI").GetComponent<playerscript>();
-        roomdata = GetComponent<roomsolver>();
+        roominfo = GetComponent<roomsolver>();
         // Non-square grids use a fixed distance of 13 so the wider board stays in view.
         if (globalOption.row != globalOption.column)
         {
@@ -40,7 +40,7 @@ public class camerascript : MonoBehaviour
         // pan eases in and stops once lerptime reaches 1.
         if (player.haswon == true && lerptime < 1)
         {
-            Vector3 v3 = roomdata.slotanchor[player.m_currentSlotNum];
+            Vector3 v3 = roominfo.slotanchor[player.m_currentSlotNum];
             // Pulls 6 units toward the viewer from the slot anchor so the room stays in frame.
             v3.z -= 6;
             lerptime += Time.deltaTime * 0.02f;

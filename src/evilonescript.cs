@@ -74,20 +74,20 @@ public class evilonescript : MonoBehaviour
         transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f);
         m_currentRoomData = GetRoom(m_currentSlotNum);
         SetTargetPos(m_currentRoomData.transform.position);
-        oldroomdata = m_currentSlotNum;
+        oldslotnum = m_currentSlotNum;
         transform.parent = m_currentRoomData.transform;
         SetAIState((int)e_AIState.moving);
     }
     // Update is called once per frame
-    int oldroomdata;
+    int oldslotnum;
     void Update()
     {
         // Frozen while rooms rotate or the game is paused.
         if (roominfo.rotating == true || globalOption.isPaused == true)
             return;
-        if (oldroomdata != m_currentSlotNum)
+        if (oldslotnum != m_currentSlotNum)
         {
-            oldroomdata = m_currentSlotNum;
+            oldslotnum = m_currentSlotNum;
         }
         // While input is disabled the enemy rides along with its room: it stays parented and
         // re-reads the slot, and the target follows using the saved offset.

@@ -128,10 +128,10 @@ public class levelselection : MonoBehaviour {
 		SimulateThunder();
 	}
 
-	void InitializeData(Collider roomdata)
+	void InitializeData(Collider tab)
 	{
 		// Routes a level tab hit through the same checks and setup as a button press.
-		setleveldata(roomdata.collider.GetComponent<leveltabinfo>());
+		setleveldata(tab.collider.GetComponent<leveltabinfo>());
 	}
 
 	public void TriggerBack()

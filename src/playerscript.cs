@@ -225,7 +225,7 @@ public class playerscript : MonoBehaviour
 		sm.fadeoutcommand = true;
 		animation.Stop();
 		yield return new WaitForSeconds(3.0f);
-		GameObject globaldata = GameObject.Find("GlobalOptions");
+		GameObject globaloptionsobject = GameObject.Find("GlobalOptions");
 
 		
 		GameObject.Find("crystalball").SetActive(false);
@@ -246,7 +246,7 @@ public class playerscript : MonoBehaviour
 		//ghost sound to being trapped
 		sm.soundcontainer[(int)SoundManager.SOUNDLIST.ENDMUSIC].Play();
 
-		globaloptions GO = globaldata.GetComponent<globaloptions>();
+		globaloptions GO = globaloptionsobject.GetComponent<globaloptions>();
 		NetworkScript net = GameObject.Find("NetworkObject").GetComponent<NetworkScript>();
 		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":NumOfTurns",(float)net.totalTurns);
 		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":TotalTime",Time.timeSinceLevelLoad);
@@ -265,7 +265,7 @@ public class playerscript : MonoBehaviour
 			}
 			// tab_level 0 means no award slot; slot index is tab_level - 1.
 			if(GO.tab_level > 0)
-				globaldata.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "gold";
+				globaloptionsobject.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "gold";
 		}
 		else if(net.totalTurns <= GO.comp_silveraward)
 		{
@@ -281,9 +281,9 @@ public class playerscript : MonoBehaviour
 			
 			if(GO.tab_level > 0)
 			{
-				string awardstr = globaldata.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1];
+				string awardstr = globaloptionsobject.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1];
 				if(awardstr != "gold")
-					globaldata.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "silver";
+					globaloptionsobject.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "silver";
 			}
 		}
 		else
@@ -293,17 +293,17 @@ public class playerscript : MonoBehaviour
 			pm.RetrieveParticle("DoorRestoreParticle",2f,templkey.transform.position,Quaternion.Euler(90,0,0));
 			if(GO.tab_level > 0)
 			{
-				string awardstr = globaldata.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1];
+				string awardstr = globaloptionsobject.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1];
 				if(awardstr != "gold" && awardstr != "silver")
 				{
 					print("tabdatalevel should be : " + (GO.tab_level-1));
-					globaldata.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "bronze";
+					globaloptionsobject.GetComponent<AwardManager>().awardcontainer[GO.tab_level-1] = "bronze";
 				}
 			}
 		}
 		
 		if(GO.tab_level > 0)
-			globaldata.GetComponent<AwardManager>().SaveGame();
+			globaloptionsobject.GetComponent<AwardManager>().SaveGame();
 		
 		GameObject.Find("winfont").GetComponent<UnityEngine.UI.Text>().text = "You Win!";
 		yield return null;
@@ -332,15 +332,15 @@ public class playerscript : MonoBehaviour
 		if(!net.isServer) return;
 		int maxslot = roominfo.slotRoomIndex.Length;
 		int randomslot = Random.Range(0,maxslot);
-		int temp = 0;
+		int goalroomindex = 0;
 		// The goal's index into ctnRoom is one lower when the empty slot comes before it.
 		if(globalOption.emptyslotnumber < globalOption.goalslotnumber)
-			temp = globalOption.goalslotnumber - 1;
+			goalroomindex = globalOption.goalslotnumber - 1;
 		else
-			temp = globalOption.goalslotnumber;
+			goalroomindex = globalOption.goalslotnumber;
 		
 		if(randomslot != m_currentSlotNum 
-		   && randomslot != roominfo.ctnRoom[temp].currentslot
+		   && randomslot != roominfo.ctnRoom[goalroomindex].currentslot
 		   && randomslot != roominfo.currentemptyslot)
 		{
 			roomdata targetroom = roominfo.ctnRoom[roominfo.slotRoomIndex[randomslot]];
@@ -618,8 +618,8 @@ public class playerscript : MonoBehaviour
 		// blocked.
 		int[] dirVal = {-numOfColumns, numOfColumns, (m_currentSlotNum % numOfColumns == 0 ? 0 : -1), ((m_currentSlotNum - numOfColumns + 1) % numOfColumns == 0 ? 0 : 1)};
 
-		int sign = (dirVal[dir] == 0 ? -1 : (m_currentSlotNum + dirVal[dir]));
-		roomdata newRoom = GetRoom(sign);
+		int slot = (dirVal[dir] == 0 ? -1 : (m_currentSlotNum + dirVal[dir]));
+		roomdata newRoom = GetRoom(slot);
 		return newRoom;
 	}
 

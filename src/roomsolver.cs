@@ -161,20 +161,20 @@ public class roomsolver : MonoBehaviour
         Vector3 orginAnchorPos = anchorobject.transform.position;
         slotanchor = new Vector3[userspecifiedsize];
 
-        int temp = 0;
+        int row = 0;
         int index = 0;
-        while(temp < numofrows)
+        while(row < numofrows)
         {
-            int temp2 = 0;
-            while (temp2 < numofcolumns)
+            int column = 0;
+            while (column < numofcolumns)
             {
                 // Slots are numbered row-major from the anchor: slot = row * numofcolumns +
                 // column, x growing right and y growing down by ROOMWIDTH.
-                slotanchor[index] = new Vector3(orginAnchorPos.x + (temp2 * ROOMWIDTH), orginAnchorPos.y - (temp * ROOMWIDTH), orginAnchorPos.z);
-                temp2++;
+                slotanchor[index] = new Vector3(orginAnchorPos.x + (column * ROOMWIDTH), orginAnchorPos.y - (row * ROOMWIDTH), orginAnchorPos.z);
+                column++;
                 index++;
             }
-            temp++;
+            row++;
         }
 
         // "random" selects generated levels; any other value names a text resource with one
@@ -312,37 +312,37 @@ public class roomsolver : MonoBehaviour
             }
 
             tempdata.upopen = tempdata.downopen = tempdata.leftopen = tempdata.rightopen = false;
-            var open1 = 0;
-            var open2 = 0;
+            var doorcount = 0;
+            var roll = 0;
             // The goal room always gets exactly one door; other rooms draw 1 to 100, giving three
             // doors for 1 to 10, two for 11 to 80 and one for 81 to 100.
             if (roomindex == globalop.goalslotnumber) //is goal
             {
-                open1 = 1; //one way only
+                doorcount = 1; //one way only
             }
             else
             {
-                open2 = Random.Range(1, 101);
-                if (open2 <= 10)
+                roll = Random.Range(1, 101);
+                if (roll <= 10)
                 {
-                    open1 = 3;
+                    doorcount = 3;
                 }
-                else if (open2 <= 80)
+                else if (roll <= 80)
                 {
-                    open1 = 2;
+                    doorcount = 2;
                 }
                 else
                 {
-                    open1 = 1;
+                    doorcount = 1;
                 }
             }
-            var temp = 0;
-            for (var j = 0; j < open1; ++j)
+            var openedsides = 0;
+            for (var j = 0; j < doorcount; ++j)
             {
                 int direction = 0;
                 int random = Random.Range(0, 4);
-                while ((temp & (1 << random)) != 0) random = Random.Range(0, 4);
-                temp |= (1 << (random & 31));
+                while ((openedsides & (1 << random)) != 0) random = Random.Range(0, 4);
+                openedsides |= (1 << random);
                 direction = (1 << random);
 
                 /*************** new door: opentype ****************/
@@ -429,13 +429,13 @@ public class roomsolver : MonoBehaviour
     {
         //z = -2.92
 
-        Vector3 ynewpos = room.transform.position;
+        Vector3 roompos = room.transform.position;
         sm.soundcontainer[(int)SoundManager.SOUNDLIST.ROTATEROOM].Play();
-        float temp = ynewpos.z;
+        float originalz = roompos.z;
         // Lifts the room forward on z while it turns so it does not clip its neighbours, and
         // restores z afterwards.
-        ynewpos.z = -2.92f;
-        room.transform.position = ynewpos;
+        roompos.z = -2.92f;
+        room.transform.position = roompos;
         rotating = true;
 
         disableinput = true;
@@ -490,8 +490,8 @@ public class roomsolver : MonoBehaviour
             InitializeNeigbours(ctnRoom.Length);
         }
 
-            ynewpos.z = temp;
-            room.transform.position = ynewpos;
+            roompos.z = originalz;
+            room.transform.position = roompos;
             disableinput = false;
         
 
@@ -516,26 +516,26 @@ public class roomsolver : MonoBehaviour
         Vector3 vec = slotanchor[currentemptyslot] - room.transform.position;
         float mag = vec.magnitude;
         vec.Normalize();
-        int tempempty = currentemptyslot;
-        int temp = room.GetComponent<roomdata>().currentslot;
+        int targetslot = currentemptyslot;
+        int oldslot = room.GetComponent<roomdata>().currentslot;
 
         // Slot bookkeeping and neighbour links change at once, before the animation runs;
         // disableinput blocks any new move until the room arrives.
-        int oldnum = slotRoomIndex[temp];
-        slotRoomIndex[temp] = -1;
-        slotRoomIndex[currentemptyslot] = oldnum;
+        int roomindex = slotRoomIndex[oldslot];
+        slotRoomIndex[oldslot] = -1;
+        slotRoomIndex[currentemptyslot] = roomindex;
         room.GetComponent<roomdata>().currentslot = currentemptyslot;
-        currentemptyslot = temp;
+        currentemptyslot = oldslot;
         InitializeNeigbours(ctnRoom.Length);
         // No step passes the anchor, and within one unit the room snaps onto it, so a long frame
         // cannot overshoot and loop forever.
         while (mag > 1.0f)
         {
             room.transform.position += vec * Mathf.Min(Time.deltaTime * SHIFTROOMSPD, mag);
-            mag = (slotanchor[tempempty] - room.transform.position).magnitude;
+            mag = (slotanchor[targetslot] - room.transform.position).magnitude;
             yield return new WaitForEndOfFrame();
         }
-        room.transform.position = slotanchor[tempempty];
+        room.transform.position = slotanchor[targetslot];
         disableinput = false;
         yield return null;
     }
