@@ -93,8 +93,7 @@ public class EventManager : MonoBehaviour
 	
 	public void StartEvent(ROOMEVENTSLIST eventtype)
 	{
-		int chosenroom;  
-        chosenroom = SelectRandomRoom();
+		int chosenroom = SelectRandomRoom();
         // Only one roaming enemy can be out at a time. If it is already active, another random
         // event is rolled instead, or none when it is the only event enabled.
         if (eventtype == ROOMEVENTSLIST.EVILONE && evilone.gameObject.activeSelf)
@@ -142,8 +141,7 @@ public class EventManager : MonoBehaviour
 	/// </summary>
 	public void DecreaseEventTimer(float constant)
 	{
-		int num = eventcontainer.Count;
-		if (num > 0)
+		if (eventcontainer.Count > 0)
 		{
 			EventScript eve = eventcontainer[0].GetComponent<EventScript>();
 			eve.timer -= constant;

@@ -28,7 +28,7 @@ public class EventScript : MonoBehaviour {
         // with activeEvent set before that call.
         timer = 10;
         activeEvent = false;
-        eventmanager = (EventManager)Camera.main.GetComponent<EventManager>();
+        eventmanager = Camera.main.GetComponent<EventManager>();
         pm = GameObject.Find("particlemanagement").GetComponent<particlemanager>();
 
         sm = globalOption.GetComponent<SoundManager>();

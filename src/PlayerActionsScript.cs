@@ -203,11 +203,8 @@ public class PlayerActionsScript : MonoBehaviour
                                 NumberOfTurn++;
                                 
                                 room = hit.collider.gameObject;
-                                roomdata data = hit.collider.gameObject.GetComponent<roomdata>();
-                                int id = data.RoomID;
-                                
                                 // A click sends DEBUG; a swipe sends its own direction.
-                                net.SendMoveRoom(id, (int)roomsolver.MOVEDIRECTION.DEBUG);
+                                net.SendMoveRoom(hit.collider.gameObject.GetComponent<roomdata>().RoomID, (int)roomsolver.MOVEDIRECTION.DEBUG);
                                 IsPlayerTurn = false;
                                 net.NextTurn();
                             }

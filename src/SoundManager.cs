@@ -120,8 +120,7 @@ public class SoundManager : MonoBehaviour {
     {
         // Each sound adds its own AudioSource to this object, so several can play at once.
         source = (AudioSource)gameObject.AddComponent("AudioSource");
-        AudioClip temp = (AudioClip)Resources.Load(directory);
-        source.clip = temp;
+        source.clip = (AudioClip)Resources.Load(directory);
         source.playOnAwake = false;
         source.loop = loop;
         // SFXVolume is used here without scaling, while Updatevolume scales by 0.01 as if it were

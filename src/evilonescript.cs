@@ -324,9 +324,8 @@ public class evilonescript : MonoBehaviour
             ((( m_currentSlotNum % rowsize) == 0) ? 0: -1),
             ((((m_currentSlotNum-(rowsize)+1) % rowsize) == 0) ? 0: 1),
         };
-        int index = ((offsetdir[dir] == 0) ? -1 : (int)(m_currentSlotNum + offsetdir[dir]));
-        roomdata data = GetRoom(index);
-        return data;
+        int index = ((offsetdir[dir] == 0) ? -1 : (m_currentSlotNum + offsetdir[dir]));
+        return GetRoom(index);
     }
 
     float GetVectorDirInRad(Vector3 dir)
@@ -367,9 +366,7 @@ public class evilonescript : MonoBehaviour
         // A step never passes the target, so a long frame cannot carry it past the arrival
         // tolerance.
         dirVec *= Mathf.Min(Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult, distance);
-        Vector3 newPlayerPos = transform.position;
-        newPlayerPos += dirVec;
-        transform.position = newPlayerPos;
+        transform.position += dirVec;
         // Depth is pinned to a fixed z after each step so the enemy stays on its plane.
         transform.position = new Vector3(transform.position.x, transform.position.y, 1.151f);
         m_offSetVec = m_targetPos - transform.position;
@@ -487,7 +484,7 @@ public class evilonescript : MonoBehaviour
 
     e_Dir GetOppDir(e_Dir dir)
     {
-        if (((int)dir) == (int)e_Dir.up)
+        if (dir == e_Dir.up)
             return e_Dir.down;
         else if (dir == e_Dir.down)
             return e_Dir.up;

@@ -41,19 +41,19 @@ public class levelselection : MonoBehaviour {
 			{
 					GameObject info = GameObject.Find("Level1");
 					info.GetComponent<leveltabinfo>().canselect = true;				
-					((Graphic)info.GetComponent<Image>()).color = new Color(0.3f, 0.4f, 0.7f);
+					info.GetComponent<Image>().color = new Color(0.3f, 0.4f, 0.7f);
 			}
 			else{
 				GameObject info = GameObject.Find("Level" + i);
 				if(am.awardcontainer[i-2] == "none")
 				{
 					info.GetComponent<leveltabinfo>().canselect = false;				
-					((Graphic)info.GetComponent<Image>()).color = Color.grey;
+					info.GetComponent<Image>().color = Color.grey;
 				}
 				else
 				{
 					info.GetComponent<leveltabinfo>().canselect = true;				
-					((Graphic)info.GetComponent<Image>()).color = new Color(0.3f, 0.4f, 0.7f);
+					info.GetComponent<Image>().color = new Color(0.3f, 0.4f, 0.7f);
 				}
 				
 			}
@@ -67,12 +67,12 @@ public class levelselection : MonoBehaviour {
 		if(am.awardcontainer[am.awardcontainer.Count-1] == "none")
 		{
 				randominfo.GetComponent<leveltabinfo>().canselect = false;				
-				((Graphic)randominfo.GetComponent<Image>()).color = Color.grey;
+				randominfo.GetComponent<Image>().color = Color.grey;
 		}
 		else
 		{
 				randominfo.GetComponent<leveltabinfo>().canselect = true;				
-				((Graphic)randominfo.GetComponent<Image>()).color = new Color(0.3f, 0.4f, 0.7f);
+				randominfo.GetComponent<Image>().color = new Color(0.3f, 0.4f, 0.7f);
 		}
 	}
 	

@@ -248,9 +248,9 @@ public class playerscript : MonoBehaviour
 
 		globaloptions GO = globaloptionsobject.GetComponent<globaloptions>();
 		NetworkScript net = GameObject.Find("NetworkObject").GetComponent<NetworkScript>();
-		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":NumOfTurns",(float)net.totalTurns);
+		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":NumOfTurns",net.totalTurns);
 		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":TotalTime",Time.timeSinceLevelLoad);
-		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":GhostHit",(float)net.ghostHit);
+		GA.API.Design.NewEvent("Level:"+ GO.levelinfo +":GhostHit",net.ghostHit);
 		keyparent.SetActive(true);
 		if(net.totalTurns <= GO.comp_goldaward)
 		{
@@ -619,8 +619,7 @@ public class playerscript : MonoBehaviour
 		int[] dirVal = {-numOfColumns, numOfColumns, (m_currentSlotNum % numOfColumns == 0 ? 0 : -1), ((m_currentSlotNum - numOfColumns + 1) % numOfColumns == 0 ? 0 : 1)};
 
 		int slot = (dirVal[dir] == 0 ? -1 : (m_currentSlotNum + dirVal[dir]));
-		roomdata newRoom = GetRoom(slot);
-		return newRoom;
+		return GetRoom(slot);
 	}
 
 	float GetVectorDirInRad(Vector3 dir)
@@ -666,9 +665,7 @@ public class playerscript : MonoBehaviour
 		dirVec *= Mathf.Min(Time.deltaTime * PLAYERSPEED * globalOption.movingSpeedMult, distance);
 
 
-		Vector3 v = transform.position;
-		v += dirVec;
-		transform.position = v;
+		transform.position += dirVec;
 		// z is always forced to 1.151 whatever the move, so the character stays on one depth
 		// plane.
 		transform.position = new Vector3(transform.position.x,transform.position.y,1.151f);
@@ -755,12 +752,12 @@ public class playerscript : MonoBehaviour
 			uint temp = (m_memorySlot & g_slots [i]) >> (8 * i);
 			if ((temp >> 4) == currentSlotNum) {
 				// Uses OR, so a direction bit is added to an entry and never removed here.
-				m_memorySlot |= ((temp | ((uint)1 << (dir & 0x1F))) << ((8 * i) & 0x1F));
+				m_memorySlot |= ((temp | ((uint)1 << dir)) << (8 * i));
 				return;
 			}
 		}
 		m_memorySlot <<= 8;
-		m_memorySlot |= (uint)((currentSlotNum << 4) | ((uint)1 << (dir & 0x1F)));
+		m_memorySlot |= (uint)((currentSlotNum << 4) | ((uint)1 << dir));
 	}
 
 	bool IsPathTaken(int currentSlotNum, int dir)
@@ -768,7 +765,7 @@ public class playerscript : MonoBehaviour
 		for (int i = 0; i < 4; ++i) {
 			uint temp = (m_memorySlot & g_slots [i]) >> (8 * i);
 			if ((temp >> 4) == currentSlotNum) {
-				if (((long)temp & (1 << dir)) > 0) {
+				if ((temp & (1 << dir)) > 0) {
 					return true;
 				} else {
 					return false;

@@ -250,7 +250,7 @@ public class roomsolver : MonoBehaviour
     {
         // Seeding from the shared RandSeed makes every Random call below repeat identically on
         // each player, so the order of calls must not change.
-        Random.seed = (int)globalop.RandSeed;
+        Random.seed = globalop.RandSeed;
         int emptyslot = Random.Range(0, userspecifiedsize);
         currentemptyslot = globalop.emptyslotnumber = emptyslot;
         int goalslot = Random.Range(0, userspecifiedsize);
