@@ -204,7 +204,7 @@ public class PlayerActionsScript : MonoBehaviour
                                 
                                 room = hit.collider.gameObject;
                                 // A click sends DEBUG; a swipe sends its own direction.
-                                net.SendMoveRoom(hit.collider.gameObject.GetComponent<roomdata>().RoomID, (int)roomsolver.MOVEDIRECTION.DEBUG);
+                                net.SendMoveRoom(room.GetComponent<roomdata>().RoomID, (int)roomsolver.MOVEDIRECTION.DEBUG);
                                 IsPlayerTurn = false;
                                 net.NextTurn();
                             }
